@@ -1,0 +1,43 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.Configuration;
+using Sylavel.Domin.Models;
+using Sylavel.Domin.Controller;
+
+namespace Sylavel
+{
+    public partial class Login : System.Web.UI.Page
+    {
+        IAccountController _accountcontroller = new AccountController();
+        public string CompanyName = WebConfigurationManager.AppSettings["CompanyName"];
+        private string ProjectName = WebConfigurationManager.AppSettings["ProjectName"];
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            this.Page.Title = CompanyName + "登入";
+        }
+
+        protected void btnLogin_C_Click(object sender, EventArgs e)
+        {
+            string ReturnURL = Request["ReturnUrl"] ?? "";
+            string Account = txtAccount_C.Text; 
+            var result = _accountcontroller.GetAccount(Account, "1");
+            if (result != null)
+            {
+                Session["LoginName"] = result.Account;
+            }
+            if (ReturnURL != "")
+            {
+                Response.Redirect(HttpUtility.UrlDecode(ReturnURL));
+            }
+            Response.Redirect("~/"+ ProjectName + "/index");
+        }
+
+        protected void btnRegister_C_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("~/Register");
+        }
+    }
+}

@@ -1,0 +1,570 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Services;
+using System.Web.Script.Serialization;
+using Sylavel.Domin.Models;
+using Sylavel.Domin.Controllers;
+using Newtonsoft.Json;
+using Sylavel.Domin.Controller;
+using static Sylavel.Domin.Models.MemberModel;
+using static Sylavel.Domin.Models.DtsJoinModel;
+using static Sylavel.Domin.Models.HostSettingModel;
+using Sylavel.Domin;
+
+namespace Sylavel.WebService
+{
+    /// <summary>
+    /// MemberService 的摘要描述
+    /// </summary>
+    [WebService(Namespace = "http://tempuri.org/")]
+    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+    [System.ComponentModel.ToolboxItem(false)]
+    [System.Web.Script.Services.ScriptService]
+    public class MemberService : System.Web.Services.WebService
+    {
+        IMemberController _memberController = new MemberController();
+        IHostSettingController _hostsettingcontroller = new HostSettingController();
+
+        //會員註冊
+        [WebMethod]
+        public string App_Register(string Json)
+        {
+            AppRegister _obj = (AppRegister)JsonConvert.DeserializeObject(Json, typeof(AppRegister));
+
+            try
+            {
+                if (!string.IsNullOrEmpty(_obj.RegerrerUserID))
+                {
+                    var DataList = _memberController.GetMemberByReferrerUserID(_obj.RegerrerUserID).ToList<Member>().FirstOrDefault();
+
+                    if (DataList == null)
+                    {
+                        return ResultModel.Error("查無此推薦碼", null);
+                    }
+                    _obj.RegerrerUserID = DataList.UserID;
+                }
+
+
+                var ff = _memberController.App_Register(_obj);
+
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+
+
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+
+
+        }
+
+
+        //UploadTestData
+
+        [WebMethod]
+        public string UploadTestData(string Json)
+        {
+            List<UploadTestData> _obj = (List<UploadTestData>)JsonConvert.DeserializeObject(Json, typeof(List<UploadTestData>));
+
+            try
+            {
+
+
+
+                var ff = _memberController.UploadTestData(_obj);
+
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+
+
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+
+
+        }
+
+
+
+
+
+
+        //取得會員 by 樹狀結構 / 組織結構
+        [WebMethod]
+        public string GetMember(string Json)
+        {
+            GetMember _obj = (GetMember)JsonConvert.DeserializeObject(Json, typeof(GetMember));
+            try
+            {
+                //前台視角 subRole USER 看所有人 ,  KOL 會員只能看到 PROMOTER / USER
+                string _RoleID = _hostsettingcontroller.GetRoleId("USER", "1");
+                _obj.RoleID = _RoleID;
+
+                var ss = _memberController.GetMember(_obj);
+                return ResultModel.OK(ss.ResultCount, ss.Data, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員 by 會員註冊資料
+        [WebMethod]
+        public string GetMemberData_ID(string Json)
+        {
+            GetMemberData_ID _obj = (GetMemberData_ID)JsonConvert.DeserializeObject(Json, typeof(GetMemberData_ID));
+            try
+            {
+                MemberViewModel member = _memberController.GetMember_ID2(_obj.ID);
+                return ResultModel.OK(member, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員 by 註冊資料
+        [WebMethod]
+        public string CheckMemberID(string Json)
+        {
+            CheckMemberID _obj = (CheckMemberID)JsonConvert.DeserializeObject(Json, typeof(CheckMemberID));
+            try
+            {
+                MemberViewModel member = _memberController.GetMember_ID(_obj.UserID);
+                if (member == null)
+                    return ResultModel.Error("查無此人", member);
+
+                return ResultModel.OK(member, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得直推底下列表
+        [WebMethod]
+        public string GetMemberbyRecommonID(string Json)
+        {
+            GetMemberbyRecommonID _obj = (GetMemberbyRecommonID)JsonConvert.DeserializeObject(Json, typeof(GetMemberbyRecommonID));
+            try
+            {
+                DataTable ss = _memberController.GetMember_RecommendID(_obj.ID);
+                return ResultModel.OK(ss, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員 by 姓名
+        [WebMethod]
+        public string GetMemberByNameIdWithOnline(string Json)
+        {
+            GetMemberByNameId _obj = (GetMemberByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberByNameId));
+            try
+            {
+                OrgData member = _memberController.GetMemberByNameIdWithOnline(_obj.ID, _obj.name);
+                return ResultModel.OK(member, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員 by 姓名
+        [WebMethod]
+        public string GetMemberByNameId(string Json)
+        {
+            GetMemberByNameId _obj = (GetMemberByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberByNameId));
+            try
+            {
+                DataTable member = _memberController.GetMemberByNameId(_obj.ID, _obj.name);
+                return ResultModel.OK(member, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+
+
+        //建立會員 - 後台
+        [WebMethod]
+        public string SetCreateMemberList(string Json)
+        {
+            SetCreateMemberList _obj = (SetCreateMemberList)JsonConvert.DeserializeObject(Json, typeof(SetCreateMemberList));
+
+            try
+            {
+                var ff = _memberController.SetCreateMemberList(_obj, "1", "MEMBER");
+
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+
+
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //檢查新增會員上線
+        [WebMethod]
+        public string ChkParentUserId(string Json)
+        {
+            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
+            try
+            {
+                DataTable ss = _memberController.ChkParentUserId(_obj);
+
+                if (ss.Rows.Count > 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員明細
+        [WebMethod]
+        public string GetMemberDetailByNameId(string Json)
+        {
+            GetMemberDetailByNameId _obj = (GetMemberDetailByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberDetailByNameId));
+            try
+            {
+                var ss = _memberController.GetMemberDetailByNameId(_obj);
+                return ResultModel.OK(ss.ResultCount, ss.Data, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員個人資料
+        [WebMethod]
+        public string GetMemberData(string Json)
+        {
+            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
+            try
+            {
+                MemberViewModel member = _memberController.GetMemberData(_obj.ID);
+                return ResultModel.OK(member, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //取得會員推薦人
+        [WebMethod]
+        public string GetMemberRecommendUser(string Json)
+        {
+            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
+            try
+            {
+                DataTable dataTable = _memberController.GetMemberRecommendUser(_obj);
+                var searchItems = dataTable.ToList<MemberRecommend>();
+                var _oneModel = searchItems.FirstOrDefault();
+                return ResultModel.OK(_oneModel, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //修改會員明細
+        [WebMethod]
+        public string UpdateMemberDetail(string Json)
+        {
+            MemberViewModel _obj = (MemberViewModel)JsonConvert.DeserializeObject(Json, typeof(MemberViewModel));
+            try
+            {
+                var ff = _memberController.UpdateMemberDetail(_obj);
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //刪除會員
+        [WebMethod]
+        public string DeleteMember(string Json)
+        {
+            DeleteMember _obj = (DeleteMember)JsonConvert.DeserializeObject(Json, typeof(DeleteMember));
+            try
+            {
+                var ff = _memberController.DeleteMember(_obj.ID, _obj.UserName);
+                if (ff == 0)
+                    return ResultModel.Error("1001", "找不到此資料" + _obj.ID, null);
+
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //修改密碼
+        [WebMethod]
+        public string ChangePwd(string Json)
+        {
+            ChangePwd _obj = (ChangePwd)JsonConvert.DeserializeObject(Json, typeof(ChangePwd));
+            try
+            {
+                var ff = _memberController.ChangePwd(_obj);
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //開通/凍結會員
+        [WebMethod]
+        public string ChangeMemberEnabled(string Json)
+        {
+            ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
+            try
+            {
+                var ff = _memberController.ChangeMemberEnabled(_obj);
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //變更 上線
+        [WebMethod]
+        public string ChangeMemberLvnParent(string Json)
+        {
+            SetMemberLvnParent _obj = (SetMemberLvnParent)JsonConvert.DeserializeObject(Json, typeof(SetMemberLvnParent));
+            try
+            {
+                var ff = _memberController.ChangeMemberLvnParent(_obj);
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("上線UserID不存在", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+
+        //取得狀態
+        [WebMethod]
+        public string GetStatus(string Json)
+        {
+            ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
+            try
+            {
+                ChangeMemberEnabled model = _memberController.GetStatus(_obj.ID);
+
+                return ResultModel.OK(model, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //GetAuth
+        [WebMethod]
+        public string GetAuth(string Json)
+        {
+            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
+            try
+            {
+                AuthModel model = _memberController.GetAuth(_obj);
+
+                return ResultModel.OK(model, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //GetPromoter
+        [WebMethod]
+        public void GetPromoter(string Json)
+        {
+            string _obj = (string)JsonConvert.DeserializeObject(Json, typeof(string));
+            try
+            {
+                GetPromoter promoter = _memberController.GetPromoter(_obj);
+                string _Promoter = promoter.Name;
+                Context.Response.Write(new JavaScriptSerializer().Serialize(_Promoter));
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                Context.Response.Write(new JavaScriptSerializer().Serialize(""));
+            }
+        }
+
+
+        //GetPersonalSurvey
+        [WebMethod]
+        public string GetPersonalSurvey(string Json)
+        {
+            GetMemberSurvey _obj = (GetMemberSurvey)JsonConvert.DeserializeObject(Json, typeof(GetMemberSurvey));
+            try
+            {
+                DataTable dataTable = _memberController.GetPersonalSurvey(_obj);
+                var searchItems = dataTable.ToList<PersonalSurvey>();
+                return ResultModel.OK(searchItems, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //GetPersonalSurveyTimeGroup / 後台戰情報表
+        [WebMethod]
+        public string GetPersonalSurveyTimeGroup(string Json)
+        {
+            GetMemberSurvey _obj = (GetMemberSurvey)JsonConvert.DeserializeObject(Json, typeof(GetMemberSurvey));
+            try
+            {
+                DataTable dataTable = _memberController.GetPersonalSurveyTimeGroup(_obj);
+                var searchItems = dataTable.ToList<PersonalSurvey>();
+                return ResultModel.OK(searchItems, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //GetCategoryTypes
+        [WebMethod]
+        public string GetCategoryTypes(string Json)
+        {
+            GetCategoryTypes _obj = (GetCategoryTypes)JsonConvert.DeserializeObject(Json, typeof(GetCategoryTypes));
+            try
+            {
+                DataTable dataTable = _memberController.GetCategoryTypes(_obj);
+                var searchItems = dataTable.ToList<Sylavel.Domin.Models.Types>();
+                return ResultModel.OK(searchItems, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //CreateMeridianData
+        [WebMethod]
+        public string CreateMeridianData(string Json)
+        {
+            MeridianData _obj = (MeridianData)JsonConvert.DeserializeObject(Json, typeof(MeridianData));
+            try
+            {
+                var ff = _memberController.CreateMeirdianData(_obj);
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.Error("新增資料失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        //CalcPointsTable
+        [WebMethod]
+        public string CalcPointsTable(string Json)
+        {
+            CalcPointsTable _obj = (CalcPointsTable)JsonConvert.DeserializeObject(Json, typeof(CalcPointsTable));
+            try
+            {
+                var ff = _memberController.CalcPointsTable(_obj);
+                if (ff != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.Error("獎金統計資料修改失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), "");
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+
+        }
+
+
+    }
+}

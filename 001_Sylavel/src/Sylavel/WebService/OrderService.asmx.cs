@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Services;
+using Sylavel.Domin.Models;
+using Sylavel.Domin.Controller;
+using Newtonsoft.Json;
+using static Sylavel.Domin.Models.OrdersModel;
+using static Sylavel.Domin.Models.MemberModel;
+using System.Web.Services.Description;
+
+namespace Sylavel.WebService
+{
+    /// <summary>
+    /// OrderService 的摘要描述
+    /// </summary>
+    [WebService(Namespace = "http://tempuri.org/")]
+    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+    [System.ComponentModel.ToolboxItem(false)]
+    [System.Web.Script.Services.ScriptService]
+    public class OrderService : System.Web.Services.WebService
+    {
+        IOrdersController _ordersController = new OrdersController();
+
+        [WebMethod]
+        public string Create(string Json)
+        {
+            CreateOrders _obj = (CreateOrders)JsonConvert.DeserializeObject(Json, typeof(CreateOrders));
+            try
+            {
+                var orderid = _ordersController.SetCreateOrders(_obj);
+                if (orderid != "")
+                    return ResultModel.OK(orderid, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        [WebMethod]
+        public string GetOrder(string Json)
+        {
+            GetOrders _obj = (GetOrders)JsonConvert.DeserializeObject(Json, typeof(GetOrders));
+            try
+            {
+                if (_obj.Permission == "Administrator" || _obj.Permission == "Admin")
+                {
+                    var ss = _ordersController.GetOrders(_obj);
+                    return ResultModel.OK(ss.ResultCount,ss.Data, "");
+                }
+                else
+                {
+                    var ss = _ordersController.GetOrders(_obj);
+                    return ResultModel.OK(ss.ResultCount, ss.Data, "");
+                }
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+
+
+        [WebMethod]
+        public string BuyListGetOrder(string Json)
+        {
+            OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
+            try
+            {
+                var ss = _ordersController.BuyListGetOrder(_obj).ToList<Orders>().FirstOrDefault();
+                return ResultModel.OK(ss, "");
+
+
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        [WebMethod]
+        public string BuyListGetOrder_Details(string Json)
+        {
+            OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
+            try
+            {
+
+                DataTable _dataTable = _ordersController.BuyListGetOrder_Details(_obj);
+
+                List<Order_Details> models = new List<Order_Details>();
+                models = _dataTable.ToList<Order_Details>();
+
+                return ResultModel.OK(models, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        [WebMethod]
+        public string SetFreightData(string Json)
+        {
+            SetFreightData _obj = (SetFreightData)JsonConvert.DeserializeObject(Json, typeof(SetFreightData));
+            try
+            {
+                bool ss = _ordersController.SetFreightData(_obj);
+                return ResultModel.OK(ss, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        [WebMethod]
+        public string GetFreightData(string Json)
+        {
+            GetnSetFreight _obj = (GetnSetFreight)JsonConvert.DeserializeObject(Json, typeof(GetnSetFreight));
+            try
+            {
+                var ss = _ordersController.GetFreightData(_obj).ToList<FreightInfo>().FirstOrDefault();
+                return ResultModel.OK(ss, "");
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        [WebMethod]
+        public string ClientGetProduct(string Json)
+        {
+            OrderIDnProductID _obj = (OrderIDnProductID)JsonConvert.DeserializeObject(Json, typeof(OrderIDnProductID));
+            try
+            {
+                int ss = _ordersController.ClientGetProduct(_obj);
+                if (ss != 0)
+                    return ResultModel.OK(null, "");
+                else
+                    return ResultModel.SystemError("失敗", null);
+
+            }
+            catch (Exception _Exception)
+            {
+                MyLog.WriteLog(_Exception.ToString(), Json);
+                return ResultModel.SystemError(_Exception.ToString(), null);
+            }
+        }
+
+        [WebMethod]
+        public string GetShaString(string Json)
+        {
+            Ecpay _obj = (Ecpay)JsonConvert.DeserializeObject(Json, typeof(Ecpay));
+
+            var GetShaCheckSum = _ordersController.GetShaString(_obj.encstring);
+            return ResultModel.OK(GetShaCheckSum, "");
+        }
+    }
+}

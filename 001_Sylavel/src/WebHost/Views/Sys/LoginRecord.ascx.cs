@@ -1,0 +1,14 @@
+using Sylavel.Domin;
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+namespace Sylavel.Views.Sys
+{
+    public partial class LoginRecord : System.Web.UI.UserControl
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}
