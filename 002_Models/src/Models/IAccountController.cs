@@ -1,5 +1,5 @@
-using Sylavel.Domin.Models.AccountViewModel;
-using Sylavel.Domin.Models.AccountModel;
+using static Sylavel.Domin.Models.AccountViewModel;
+using static Sylavel.Domin.Models.AccountModel;
 
 namespace Sylavel.Domin.Models
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
-using Sylavel.Domin.Models.HostSettingModel;
-using Sylavel.Domin.Models.HostSettingViewModel;
+using static Sylavel.Domin.Models.HostSettingModel;
+using static Sylavel.Domin.Models.HostSettingViewModel;
 
 namespace Sylavel.Domin.Models
 {

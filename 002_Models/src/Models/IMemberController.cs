@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Sylavel.Domin.Models.MemberModel;
+using static Sylavel.Domin.Models.MemberModel;
 using System.Data;
 
 namespace Sylavel.Domin.Models

@@ -1,4 +1,4 @@
-using Sylavel.Domin.Models.OrdersModel;
+using static Sylavel.Domin.Models.OrdersModel;
 using System.Collections.Generic;
 using System.Data;
 

@@ -1,4 +1,4 @@
-using Sylavel.Domin.Models.ProductsModel;
+using static Sylavel.Domin.Models.ProductsModel;
 using System.Data;
 
 namespace Sylavel.Domin.Models

@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 using Sylavel.Domin.Controller;
 using static Sylavel.Domin.Models.MemberModel;
 using static Sylavel.Domin.Models.DtsJoinModel;
-using static Sylavel.Domin.Models.HostSettingModel;
+using GetMemberData_ID = Sylavel.Domin.Models.HostSettingModel.GetMemberData_ID;
 using Sylavel.Domin;
 
 namespace Sylavel.WebService
@@ -514,7 +514,7 @@ namespace Sylavel.WebService
             try
             {
                 DataTable dataTable = _memberController.GetCategoryTypes(_obj);
-                var searchItems = dataTable.ToList<Sylavel.Domin.Models.Types>();
+                var searchItems = dataTable.ToList<global::Sylavel.Domin.Models.Types>();
                 return ResultModel.OK(searchItems, "");
             }
             catch (Exception _Exception)

@@ -1,6 +1,6 @@
 using Sylavel.Domin.Controller;
 using Sylavel.Domin.Models;
-using Sylavel.Domin.Models.ProductsModel;
+using static Sylavel.Domin.Models.ProductsModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,7 +1,7 @@
 using AutoMapper;
 using Sylavel.Domin.Models;
-using Sylavel.Domin.Models.CodeDefModel;
-using Sylavel.Domin.Models.CommonModel;
+using static Sylavel.Domin.Models.CodeDefModel;
+using static Sylavel.Domin.Models.CommonModel;
 using System.Text;
 using System.Collections.Generic;
 using System.Data;

@@ -1,7 +1,7 @@
 using Sylavel.Domin;
 using Sylavel.Domin.Controller;
 using Sylavel.Domin.Models;
-using Sylavel.Domin.Models.AccountViewModel;
+using static Sylavel.Domin.Models.AccountViewModel;
 using System;
 using System.Web;
 using System.Web.Configuration;

@@ -7,7 +7,7 @@ using System.Web.UI;
 using Sylavel.Domin;
 using Sylavel.Domin.Controller;
 using Sylavel.Domin.Models;
-using Sylavel.Domin.Models.CommonModel;
+using static Sylavel.Domin.Models.CommonModel;
 namespace Sylavel.Views.Sys
 {
     /// <summary>

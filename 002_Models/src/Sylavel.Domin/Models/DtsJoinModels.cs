@@ -1,0 +1,11 @@
+namespace Sylavel.Domin.Models
+{
+    public class DtsJoinModel
+    {
+        public class MemberRecommend
+        {
+            public string RecommendCode { get; set; }
+            public string Name { get; set; }
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+
+namespace Sylavel.Domin.Models
+{
+    public class OrdersModel
+    {
+        public class CreateOrders
+        {
+            public string UserName { get; set; }
+            public string Name { get; set; }
+            public string UserID { get; set; }
+            public string BuyUserName { get; set; }
+            public string Phone { get; set; }
+            public string Phone2 { get; set; }
+            public string Phone3 { get; set; }
+            public string Tel { get; set; }
+            public string Tel2 { get; set; }
+            public string City { get; set; }
+            public string Area { get; set; }
+            public string Address { get; set; }
+            public decimal Price { get; set; }
+            public List<Order_Details> DetailList { get; set; } = new List<Order_Details>();
+        }
+
+        public class GetOrders
+        {
+            public string Permission { get; set; }
+            public string CompanyID { get; set; }
+            public string UserID { get; set; }
+            public string UserName { get; set; }
+            public string OrderID { get; set; }
+            public string SearchProductName { get; set; }
+            public string Status { get; set; }
+            public string StartDate { get; set; }
+            public string EndDate { get; set; }
+            public string PageIndex { get; set; }
+            public string PageSize { get; set; }
+        }
+
+        public class UploadFiles
+        {
+            public string FileName { get; set; }
+            public string Extension { get; set; }
+            public string CompanyID { get; set; }
+        }
+
+        public class UploadResult
+        {
+            public UploadResult(bool status, string id)
+            {
+                Status = status;
+                ID = id;
+            }
+
+            public bool Status { get; set; }
+            public string ID { get; set; }
+        }
+
+        public class SetFreightData
+        {
+            public string ID { get; set; }
+            public string SupplierID { get; set; }
+            public string ProductID { get; set; }
+            public string Status { get; set; }
+            public string FreightName { get; set; }
+            public string FreightNo { get; set; }
+        }
+
+        public class FreightInfo
+        {
+            public string FreightName { get; set; }
+            public string FreightNo { get; set; }
+        }
+
+        public class ExcelID
+        {
+            public string ID { get; set; }
+        }
+
+        public class SettleList
+        {
+            public string OrderID { get; set; }
+            public string ProductID { get; set; }
+            public string Name { get; set; }
+            public decimal Bonus { get; set; }
+            public string sys_createdate { get; set; }
+        }
+
+        public class Ecpay
+        {
+            public string encstring { get; set; }
+        }
+    }
+}
