@@ -29,7 +29,7 @@ namespace Sylavel
                 Ph_Body.Controls.Add(Page.LoadControl("/Views/" + fdr + "/" + page + ".ascx"));
             }
             Ph_Footer.Controls.Add(Page.LoadControl("/Views/Sys/Footer.ascx"));
-            var directory = new DirectoryInfo(Server.MapPath("\\Views\\ModalTemplate"));
+            var directory = new DirectoryInfo(Server.MapPath("/Views/ModalTemplate"));
             List<string> filename = new List<string>();
             foreach (var file in directory.GetFiles())
             {
@@ -40,7 +40,7 @@ namespace Sylavel
             }
             foreach (string str in filename)
             {
-                var path = "\\Views\\ModalTemplate\\" + str;
+                var path = "/Views/ModalTemplate/" + str;
                 TMP_Panel.Controls.Add(Page.LoadControl(path));
             }
             string ProjectName = WebConfigurationManager.AppSettings["ProjectName"];

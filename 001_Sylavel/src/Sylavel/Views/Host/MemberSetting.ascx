@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="MemberSetting.ascx.cs" Inherits="Sylavel.Views.Host.MemberSetting" %>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="PageSetting.ascx.cs" Inherits="Sylavel.Views.Host.PageSetting" %>

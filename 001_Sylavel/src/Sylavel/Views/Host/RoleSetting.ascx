@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="RoleSetting.ascx.cs" Inherits="Sylavel.Views.Host.RoleSetting" %>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="CarCart.ascx.cs" Inherits="Sylavel.Views.Mall.CarCart" %>

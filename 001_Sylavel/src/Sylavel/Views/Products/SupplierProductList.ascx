@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="SupplierProductList.ascx.cs" Inherits="Sylavel.Views.Products.SupplierProductList" %>

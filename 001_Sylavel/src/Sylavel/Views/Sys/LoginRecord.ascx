@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="LoginRecord.ascx.cs" Inherits="Sylavel.Views.Sys.LoginRecord" %>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" AutoEventWireup="true" CodeBehind="UserSetting.ascx.cs" Inherits="Sylavel.Views.Sys.UserSetting" %>

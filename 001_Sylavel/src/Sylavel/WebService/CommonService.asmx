@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="CommonService.asmx.cs" Class="Sylavel.WebService.CommonService" %>

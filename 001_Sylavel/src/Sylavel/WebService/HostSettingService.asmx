@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="HostSettingService.asmx.cs" Class="Sylavel.WebService.HostSettingService" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="OrderService.asmx.cs" Class="Sylavel.WebService.OrderService" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="Products.asmx.cs" Class="Sylavel.WebService.Products" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="UserImageUpload.ashx.cs" Class="Sylavel.WebService.Upload.UserImageUpload" %>
