@@ -161,6 +161,7 @@ namespace SqlServerStandIn
         public static string Translate(string sql)
         {
             sql = Regex.Replace(sql, @"\[dbo\]\.", "", Options);
+            sql = Regex.Replace(sql, @"\bN'", "'");
             sql = Regex.Replace(sql, @"\bOFFSET\s+(\d+)\s+ROWS\s+FETCH\s+NEXT\s+(\d+)\s+ROWS\s+ONLY", "LIMIT $2 OFFSET $1", Options);
             sql = Regex.Replace(sql, @"\bCONVERT\s*\(\s*nvarchar\s*,\s*([\w\.\[\]@]+)\s*,\s*112\s*\)", "strftime('%Y%m%d', $1)", Options);
             sql = Regex.Replace(sql, @"\bDATEDIFF\s*\(\s*day\s*,\s*([\w\.\[\]@]+|GETDATE\(\))\s*,\s*([\w\.\[\]@]+|GETDATE\(\))\s*\)",

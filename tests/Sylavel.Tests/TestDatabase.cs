@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -11,12 +13,22 @@ namespace Sylavel.Tests
     /// <summary>Each test class gets a new, empty database made from the schema, and a request context </summary>
     public abstract class TestDatabase : IDisposable
     {
+        /// <summary>Under Mono, System.Web swaps in its web config system, which reads no appSettings of the test's
+        /// App.config outside a hosted site: put the client config system back after System.Web is used.</summary>
+        private static void UseAppConfig()
+        {
+            Type client = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
+            typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, Activator.CreateInstance(client, true));
+        }
+
         private readonly string folder = Path.Combine(Path.GetTempPath(), "sylavel-" + Guid.NewGuid().ToString("N"));
 
         protected TestDatabase()
         {
             Directory.CreateDirectory(folder);
             AppDomain.CurrentDomain.SetData("DataDirectory", folder);
+            UseAppConfig();
         }
 
         /// <summary>Runs a call as from a request by 127.0.0.1 (the services read the caller's address).</summary>
@@ -30,6 +42,7 @@ namespace Sylavel.Tests
             finally
             {
                 HttpContext.Current = null;
+                UseAppConfig();
             }
         }
 

@@ -416,10 +416,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeleteRoleAccount(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRolePage>(Json);
+            var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRoleAccount>(Json);
             try
             {
-                var ret = _hostsettingcontroller.SetDeleteRolePage(m);
+                var ret = _hostsettingcontroller.SetDeleteRoleAccount(m);
                 if (ret != 0)
                     return ResultModel.OK();
                 else
