@@ -46,6 +46,23 @@ namespace Sylavel.Tests
             }
         }
 
+        /// <summary>Runs a call as from a request and answers what it wrote to the response.</summary>
+        protected static string Written(Action call)
+        {
+            StringWriter output = new StringWriter();
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(output));
+            try
+            {
+                call();
+                return output.ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+                UseAppConfig();
+            }
+        }
+
         /// <summary>The ResultModel JSON that a web method answers.</summary>
         protected static JObject Result(string json)
         {

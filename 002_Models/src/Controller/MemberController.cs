@@ -832,7 +832,7 @@ VALUES
             List<SqlParameter> Params = new List<SqlParameter>();
             if (string.IsNullOrEmpty(Jobj.ID) && !string.IsNullOrEmpty(Jobj.Name))
             {
-                cmdPageData.AppendLine(@"SELECT SA.UserId, sys_createdate, sys_updatedate, Account, Status 
+                cmdPageData.AppendLine(@"SELECT SA.UserId, sys_createdate, SA.sys_updatedate, Account, Status 
             FROM [_sys_Account] SA
             LEFT JOIN [Member] MM ON SA.UserId=MM.UserId
             WHERE SA.UserId IN (SELECT UserId FROM _sys_BasicMember WHERE Name LIKE @Name)
@@ -843,7 +843,7 @@ VALUES
             }
             if (!string.IsNullOrEmpty(Jobj.ID) && string.IsNullOrEmpty(Jobj.Name))
             {
-                cmdPageData.AppendLine(@"SELECT SA.UserId, sys_createdate, sys_updatedate, Account, Status
+                cmdPageData.AppendLine(@"SELECT SA.UserId, sys_createdate, SA.sys_updatedate, Account, Status
 FROM [_sys_Account] SA
 LEFT JOIN [Member] MM ON SA.UserId=MM.UserId
 WHERE SA.UserId = @ID
@@ -854,7 +854,7 @@ AND Status <> 'D'");
             }
             if (!string.IsNullOrEmpty(Jobj.ID) && !string.IsNullOrEmpty(Jobj.Name))
             {
-                cmdPageData.AppendLine(@"SELECT sys_createdate, sys_updatedate, SA.UserId, Account, Status
+                cmdPageData.AppendLine(@"SELECT sys_createdate, SA.sys_updatedate, SA.UserId, Account, Status
 FROM [_sys_Account] SA
 LEFT JOIN [Member] MM ON SA.UserId=MM.UserId
 WHERE SA.UserId IN (SELECT UserId FROM [_sys_BasicMember] WHERE Name LIKE @Name AND UserId = @ID)
@@ -866,7 +866,7 @@ AND Status <> 'D'");
             }
             if (string.IsNullOrEmpty(Jobj.ID) && string.IsNullOrEmpty(Jobj.Name))
             {
-                cmdPageData.AppendLine(@"SELECT sys_createdate, sys_updatedate, SA.UserId, Account, Status
+                cmdPageData.AppendLine(@"SELECT sys_createdate, SA.sys_updatedate, SA.UserId, Account, Status
 FROM [_sys_Account] SA
 LEFT JOIN [Member] MM ON SA.UserId = MM.UserId
 WHERE Status <> 'D'");
