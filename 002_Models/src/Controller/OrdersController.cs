@@ -580,7 +580,7 @@ VALUES
 
         public OrdersModel.UploadResult UploadExcel(OrdersModel.UploadFiles Jlist)
         {
-            string WebIP = System.AppDomain.CurrentDomain.BaseDirectory + @"Excels\Upload\" + Jlist.FileName;
+            string WebIP = System.AppDomain.CurrentDomain.BaseDirectory + @"Excels/Upload/" + Jlist.FileName;
             string fullPath = @"Excels\Upload\" + Jlist.FileName;
 
             StringBuilder sb = new StringBuilder();
