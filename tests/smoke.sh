@@ -50,6 +50,14 @@ check "a PNG is stored under TempImages/UserImage" '[[ "$png" == *'"'"'"Status":
 txt=$(curl -s -F "file=@$work/a.txt" "$base/WebService/Upload/UserImageUpload.ashx")
 check "a .txt is refused" '[[ "$txt" == *不能上傳此類型檔案* ]]'
 
+mkdir -p "$work/excel/C:/Users/user/Downloads"
+bin="$site/bin"
+excel=$(cd "$work/excel" && csharp -r:"$bin/Sylavel.Domin.dll" -r:"$bin/RestSharp.dll" -r:"$bin/ExcelDataReader.dll" -e '
+    new Sylavel.Domin.Controller.ExcelOperation().OutputExcel();
+    var reader = ExcelDataReader.ExcelReaderFactory.CreateReader(System.IO.File.OpenRead("C:/Users/user/Downloads/" + System.DateTime.Now.ToString("yyyy-MM-dd") + ".xlsx"));
+    reader.Read(); print(reader.GetString(0));' 2>&1)
+check "ExcelOperation.OutputExcel downloads an .xlsx holding abc" '[[ "$excel" == abc* ]]'
+
 "$root/site/start.sh" stop
 rm -rf "$work"
 echo "smoke: $passed passed, $failed failed"

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="ExcelCreate.ashx.cs" Class="Sylavel.WebService.ExcelDownload.ExcelCreate" %>
