@@ -1,25 +1,10 @@
-using System.Collections.Generic;
-
 namespace Sylavel.Domin.Models
 {
     public class OrdersModel
     {
-        public class CreateOrders
+        public class CreateOrders : Orders
         {
-            public string UserName { get; set; }
             public string Name { get; set; }
-            public string UserID { get; set; }
-            public string BuyUserName { get; set; }
-            public string Phone { get; set; }
-            public string Phone2 { get; set; }
-            public string Phone3 { get; set; }
-            public string Tel { get; set; }
-            public string Tel2 { get; set; }
-            public string City { get; set; }
-            public string Area { get; set; }
-            public string Address { get; set; }
-            public decimal Price { get; set; }
-            public List<Order_Details> DetailList { get; set; } = new List<Order_Details>();
         }
 
         public class GetOrders
