@@ -2,7 +2,7 @@
 // Mono's Mono.Data.Sqlite (found through DbProviderFactories by its invariant name "Mono.Data.Sqlite").
 // It makes a new database from the schema file on first use and translates only the T-SQL that the
 // project uses and SQLite lacks. Register it in the config as invariant "SqlServerStandIn".
-// Connection string: "Data Source=<file>;Schema=<schema.sql>" (relative paths: the app folder, then bin/).
+// Connection string: "Data Source=<file>;Schema=<schema.sql>" (relative paths start at the app folder).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -74,10 +74,7 @@ namespace SqlServerStandIn
         {
             object dataDirectory = AppDomain.CurrentDomain.GetData("DataDirectory");
             path = path.Replace("|DataDirectory|", dataDirectory == null ? AppDomain.CurrentDomain.BaseDirectory : dataDirectory + "/");
-            if (Path.IsPathRooted(path)) return path;
-            string inBase = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
-            string inBin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin", path);
-            return File.Exists(inBase) || !File.Exists(inBin) ? inBase : inBin;
+            return Path.IsPathRooted(path) ? path : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
         }
 
         /// <summary>Runs the T-SQL schema: INT IDENTITY becomes an autoincrement key, text compares as SQL Server's
@@ -92,11 +89,9 @@ namespace SqlServerStandIn
             {
                 foreach (Match column in Regex.Matches(table.Groups[2].Value, @"\[?(\w+)\]?\s+DATETIME\b", RegexOptions.IgnoreCase))
                 {
-                    foreach (string when in new[] { "INSERT", "UPDATE OF [" + column.Groups[1].Value + "]" })
-                    {
-                        triggers.AppendFormat("CREATE TRIGGER [{0}_{1}_{2}] AFTER {3} ON [{0}] WHEN NEW.[{1}] = '' BEGIN UPDATE [{0}] SET [{1}] = '1900-01-01 00:00:00.000' WHERE rowid = NEW.rowid; END;\n",
-                            table.Groups[1].Value, column.Groups[1].Value, when.Length, when);
-                    }
+                    const string Trigger = "CREATE TRIGGER [{0}_{1}_{2}] AFTER {2} ON [{0}] WHEN NEW.[{1}] = '' BEGIN UPDATE [{0}] SET [{1}] = '1900-01-01 00:00:00.000' WHERE rowid = NEW.rowid; END;\n";
+                    triggers.AppendFormat(Trigger, table.Groups[1].Value, column.Groups[1].Value, "INSERT");
+                    triggers.AppendFormat(Trigger, table.Groups[1].Value, column.Groups[1].Value, "UPDATE");
                 }
             }
             using (DbTransaction transaction = inner.BeginTransaction())

@@ -125,7 +125,7 @@ namespace Sylavel.Domin.Models
                     }
                     else if (type == typeof(string))
                     {
-                        value = value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fff") : Convert.ToString(value);
+                        value = Convert.ToString(value);
                     }
                     else if (!type.IsInstanceOfType(value))
                     {
