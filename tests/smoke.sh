@@ -40,6 +40,8 @@ register=$(curl -s -c "$work/jar2" -b "$work/jar2" "$base/Register")
 back=$(curl -s -o /dev/null -w '%{redirect_url}' -b "$work/jar2" --data-urlencode "__VIEWSTATE=$(echo "$register" | field __VIEWSTATE)" \
     --data-urlencode "__EVENTVALIDATION=$(echo "$register" | field __EVENTVALIDATION)" --data-urlencode "btnLogin_C=返回登入" "$base/Register")
 check "Register's button goes to /Login" '[[ "$back" == */Login ]]'
+database=$(curl -s -o /dev/null -w '%{http_code}' "$base/App_Data/Sylavel.db")
+check "App_Data is not served" '[[ "$database" == 404 ]]'
 missing=$(curl -s -L "$base/NoSuchPage")
 check "a missing page shows the 404 page" '[[ "$missing" == *找不到此頁面* ]]'
 

@@ -65,10 +65,12 @@ namespace Sylavel.Tests
             var ben = Register("ben", (string)amy["RecommendCode"]);
             string a = (string)amy["UserId"], b = (string)ben["UserId"];
 
-            Assert.True((bool)Result(Call(service.ChangeMemberEnabled, new { ID = a, Status = "1", Rank = "一般會員" }))["Status"]);
-            var members = Result(Call(service.GetMember, new { PageIndex = "1", PageSize = "10" }));
-            Assert.Equal(1, (int)members["ResultCount"]);
-            Assert.Equal(a, (string)Data(members.ToString())[0]["UserId"]);
+            foreach (string id in new[] { a, b })
+                Assert.True((bool)Result(Call(service.ChangeMemberEnabled, new { ID = id, Status = "1", Rank = "一般會員" }))["Status"]);
+            var page1 = Result(Call(service.GetMember, new { PageIndex = "1", PageSize = "1" }));
+            var page2 = Data(Call(service.GetMember, new { PageIndex = "2", PageSize = "1" }));
+            Assert.Equal(2, (int)page1["ResultCount"]);
+            Assert.Equal(new[] { a, b }.OrderBy(i => i), Data(page1.ToString()).Concat(page2).Select(m => (string)m["UserId"]).OrderBy(i => i));
             Assert.Equal("一般會員", (string)Data(Call(service.GetAuth, new { ID = a }))["self"]);
             Assert.Equal("一般會員", (string)Data(Call(service.GetStatus, new { ID = a }))["Rank"]);
 

@@ -64,7 +64,7 @@ namespace Sylavel.Tests
             Assert.Equal("D", (string)controller.GetProducts_ID(id).Rows[0]["Status"]);
             Assert.Empty(Listed("green"));
             Assert.Empty(Listed("green", true));
-            Assert.Equal("失敗", (string)Result(Call(service.DeleteProducts, new { ID = "IDnone", UserName = "sup" }))["Message"]);
+            Assert.Equal("1001", (string)Result(Call(service.DeleteProducts, new { ID = "IDnone", UserName = "sup" }))["Code"]);
         }
 
         [Fact]

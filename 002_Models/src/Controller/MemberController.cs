@@ -265,7 +265,7 @@ VALUES
             }
 
             cmdPageData.AppendLine(@")t
-                              WHERE Seq BETWEEN " + intSelectIndex + " AND " + intEndIndex +
+                              WHERE Seq BETWEEN " + (intSelectIndex + 1) + " AND " + intEndIndex +
                               @" ORDER BY UserId");
 
             DataTable dtCount = SqlHelper.Query(cmdCount.ToString(), Params);

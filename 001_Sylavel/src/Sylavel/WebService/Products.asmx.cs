@@ -112,7 +112,7 @@ namespace Sylavel.WebService
             DeleteProducts data = JsonConvert.DeserializeObject<DeleteProducts>(Json);
             //驗證ID是否存在
             var result = _productsController.GetProducts_ID(data.ID);
-            if (result == null)
+            if (result.Rows.Count == 0)
             {
                 return ResultModel.Error("1001", "找不到此資料" + data.ID + " ");
             }
