@@ -77,8 +77,12 @@ namespace Sylavel.Tests
             Assert.Equal("amy Name", (string)Data(Call(service.GetMemberData, new { ID = a }))["Name"]);
             Assert.True((bool)Result(Call(service.CheckMemberID, new { UserID = b }))["Status"]);
             Assert.Equal("查無此人", (string)Result(Call(service.CheckMemberID, new { UserID = "UIDnone" }))["Message"]);
-            Assert.True((bool)Result(Call(service.GetMemberData_ID, new { ID = a }))["Status"]);
-            Assert.True((bool)Result(Call(service.GetMemberbyRecommonID, new { ID = a }))["Status"]);
+            Assert.True((bool)Result(Call(new HostSettingService().CreateMember, new { Account = "eve", Password = "pw", Name = "Eve" }))["Status"]);
+            string e = (string)sql.Query("SELECT UserId FROM _sys_Account WHERE Account = 'eve'", new List<SqlParameter>()).Rows[0][0];
+            new MemberController().Insert_Member(new Member { ID = "M001", UserID = e, Name = "Eve" });
+            new MemberController().Insert_Member(new Member { ID = "M002", Name = "Fay", RecommendID = e });
+            Assert.Equal("Eve", (string)Data(Call(service.GetMemberData_ID, new { ID = "M001" }))["Name"]);
+            Assert.Equal(new[] { "M001", "M002" }, Data(Call(service.GetMemberbyRecommonID, new { ID = "M001" })).Select(m => (string)m["ID"]).OrderBy(i => i));
             Assert.Equal("amy Name", (string)Data(Call(service.GetMemberRecommendUser, new { ID = b }))["Name"]);
             Assert.True((bool)Result(Call(service.ChkParentUserId, new { ID = a }))["Status"]);
 

@@ -431,9 +431,10 @@ OR ID = @ID";
             MySqlParam p1 = new MySqlParam();
             p1.SqlParameter = new List<SqlParameter>();
             p1.sql =
-            @"INSERT INTO [Member] ([ID],[Name],[IdentityCategory],[NpwpNumber],[CountryID],[Birthday],[Gender],[JoinDate],[ExpiryDate],[AdjustmentID],[RankID],[RecommendID],[Email],[Phone],[Tel1],[Tel2],[City],[Area],[Address],[AddressLine],[City2],[Area2],[Address2],[AddressLine2],[Remark])
+            @"INSERT INTO [Member] ([ID],[UserID],[Name],[IdentityCategory],[NpwpNumber],[CountryID],[Birthday],[Gender],[JoinDate],[ExpiryDate],[AdjustmentID],[RankID],[RecommendID],[Email],[Phone],[Tel1],[Tel2],[City],[Area],[Address],[AddressLine],[City2],[Area2],[Address2],[AddressLine2],[Remark])
 VALUES
 (@ID,
+@UserID,
 @Name,
 @IdentityCategory,
 @NpwpNumber,
@@ -461,6 +462,7 @@ VALUES
 );";
 
             p1.SqlParameter.Add(new SqlParameter("@ID", fam.ID));
+            p1.SqlParameter.Add(new SqlParameter("@UserID", fam.UserID));
             p1.SqlParameter.Add(new SqlParameter("@Name", fam.Name));
             p1.SqlParameter.Add(new SqlParameter("@IdentityCategory", fam.IdentityCategory));
             p1.SqlParameter.Add(new SqlParameter("@NpwpNumber", fam.NpwpNumber));
