@@ -19,15 +19,22 @@ check "InitAccount answers OK" '[[ "$init" == *'"'"'\"Status\":true'"'"'* ]]'
 
 form=$(curl -s -c "$work/jar" -b "$work/jar" "$base/")
 check "/ shows the sign-in form" '[[ "$form" == *txtAccount_C* ]]'
-login=$(curl -s -o /dev/null -w '%{redirect_url}' -c "$work/jar" -b "$work/jar" \
+signin() { curl -s -o /dev/null -w '%{redirect_url}' -c "$work/jar" -b "$work/jar" \
     --data-urlencode "__VIEWSTATE=$(echo "$form" | field __VIEWSTATE)" \
     --data-urlencode "__EVENTVALIDATION=$(echo "$form" | field __EVENTVALIDATION)" \
-    --data-urlencode "txtAccount_C=host" --data-urlencode "btnLogin_C=登入" "$base/Login")
-check "signing in goes to /Sylavel/index" '[[ "$login" == */Sylavel/index ]]'
+    --data-urlencode "txtAccount_C=host" --data-urlencode "txtPassword_C=$1" --data-urlencode "btnLogin_C=登入" "$base/Login$2"; }
+signin wrong "?ReturnUrl=http%3a%2f%2fevil.example%2f" > /dev/null
+refused=$(curl -s -o /dev/null -w '%{redirect_url}' -b "$work/jar" "$base/Sylavel/index")
+login=$(signin "<default-host-password>" "?ReturnUrl=http%3a%2f%2fevil.example%2f")
+check "a wrong password signs no one in; signing in stays on the site, at /Sylavel/index" '[[ "$refused" == */Login?ReturnUrl=* && "$login" == */Sylavel/index ]]'
 index=$(curl -s -b "$work/jar" "$base/Sylavel/index")
 check "index shows the menu, the account and its role" '[[ "$index" == *工程師設定* && "$index" == *高級設定* && "$index" == *lblAccountName\"\>host* && "$index" == *開發管理員* && "$index" == *ctl06_UserName* ]]'
 setting=$(curl -s -b "$work/jar" "$base/Sylavel/Host/Setting")
 check "Host/Setting opens" '[[ "$setting" == *高級設定* ]]'
+page=$(curl -s -X POST -H 'Content-Type: application/json' -d '{"Json":"{\"Name\":\"頁面設定\",\"Kind\":\"1\",\"Url\":\"/Sylavel/Host/PageSetting\",\"Mode\":\"Append\"}"}' \
+    "$base/WebService/HostSettingService.asmx/CreatePage")
+top=$(curl -s -b "$work/jar" "$base/Sylavel/Host/PageSetting")
+check "a top-level page of the menu opens" '[[ "$page" == *'"'"'\"Status\":true'"'"'* && "$top" == *kt-subheader__title\"\>頁面設定* ]]'
 outside=$(curl -s -o /dev/null -w '%{redirect_url}' -b "$work/jar" "$base/Sylavel/Order/OrderList")
 check "a page outside the menu goes back to index" '[[ "$outside" == */Sylavel/index ]]'
 anonymous=$(curl -s -o /dev/null -w '%{redirect_url}' "$base/Sylavel/index")

@@ -51,6 +51,7 @@ namespace Sylavel.Tests
             Assert.True((bool)Result(Call(service.DeletePage, new { ID = page, UserName = "host" }))["Status"]);
             Assert.DoesNotContain(Data(Call(service.GetSubPages, new { ParentId = parent })), p => (string)p["Id"] == page);
             Assert.Equal("1001", (string)Result(Call(service.DeletePage, new { ID = "PIDnone" }))["Code"]);
+            Assert.Equal("失敗", (string)Result(service.CreatePage("null"))["Message"]);
         }
 
         [Fact]

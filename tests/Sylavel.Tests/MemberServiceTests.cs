@@ -52,6 +52,7 @@ namespace Sylavel.Tests
             var unknown = Result(Call(service.App_Register, new { Account = "cat", Password = "pw", Name = "Cat", RegerrerUserID = "RIDnone" }));
             Assert.False((bool)unknown["Status"]);
             Assert.Equal("查無此推薦碼", (string)unknown["Code"]);
+            Assert.Equal("失敗", (string)Result(service.App_Register("null"))["Message"]);
 
             Assert.True((bool)Result(Call(service.SetCreateMemberList, new { Name = "Dan", Account = "dan", Password = "pw", RecommendCode = (string)amy["RecommendCode"] }))["Status"]);
             var dan = Data(Call(service.GetMemberByNameId, new { ID = (string)amy["UserId"], name = "" }));

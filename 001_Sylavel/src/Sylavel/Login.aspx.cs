@@ -21,16 +21,18 @@ namespace Sylavel
 
         protected void btnLogin_C_Click(object sender, EventArgs e)
         {
-            string ReturnURL = Request["ReturnUrl"] ?? "";
+            string ReturnURL = HttpUtility.UrlDecode(Request["ReturnUrl"] ?? "");
             string Account = txtAccount_C.Text; 
-            var result = _accountcontroller.GetAccount(Account, "1");
+            AccountViewModel.UserInfo result = null;
+            try { result = _accountcontroller.Login(new AccountModel.Login() { Account = Account, Password = txtPassword_C.Text }, Request.UserHostAddress); }
+            catch (MySystemException) { }
             if (result != null)
             {
                 Session["LoginName"] = result.Account;
             }
-            if (ReturnURL != "")
+            if (ReturnURL.StartsWith("/") && !ReturnURL.StartsWith("//") && !ReturnURL.StartsWith("/\\"))
             {
-                Response.Redirect(HttpUtility.UrlDecode(ReturnURL));
+                Response.Redirect(ReturnURL);
             }
             Response.Redirect("~/"+ ProjectName + "/index");
         }

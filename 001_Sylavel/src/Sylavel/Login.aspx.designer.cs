@@ -6,6 +6,8 @@ namespace Sylavel
 
         protected global::System.Web.UI.WebControls.TextBox txtAccount_C;
 
+        protected global::System.Web.UI.WebControls.TextBox txtPassword_C;
+
         protected global::System.Web.UI.WebControls.Button btnLogin_C;
 
         protected global::System.Web.UI.WebControls.Button btnRegister_C;

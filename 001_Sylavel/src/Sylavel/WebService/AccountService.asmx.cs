@@ -31,9 +31,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string CheckHaveAccount(string Json)
         {
-            AccountModel.CheckHaveAccount data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.CheckHaveAccount>(Json);
             try
             {
+                AccountModel.CheckHaveAccount data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.CheckHaveAccount>(Json);
                 var result = _accountcontroller.GetAccount(data.Account, "1,2,3,D");
                 if (result == null)
                 {
@@ -45,16 +45,16 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
         [WebMethod]
         public string Register(string Json)
         {
-            AccountModel.Register data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.Register>(Json);
             try
             {
+                AccountModel.Register data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.Register>(Json);
                 int result = _accountcontroller.SetRegister(data, "2", "USER");
                 if (result != 0)
                 {
@@ -66,7 +66,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
@@ -87,7 +87,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
@@ -95,9 +95,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string Login(string Json)
         {
-            AccountModel.Login data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.Login>(Json);
             try
             {
+                AccountModel.Login data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.Login>(Json);
                 AccountViewModel.UserInfo result = _accountcontroller.Login(data, GetIPAddress());
                 return ResultModel.OK(result);
             }
@@ -112,15 +112,15 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }   
         [WebMethod]
         public string GetLoginLog(string Json)
         {
-            AccountModel.GetLoginLog data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.GetLoginLog>(Json);
             try {
+                AccountModel.GetLoginLog data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.GetLoginLog>(Json);
                 var result = _accountcontroller.GetLoginLog(data);
                 return ResultModel.OK(result.ResultCount, result.Data.ToList<AccountViewModel.LoginLog>());
             }
@@ -128,16 +128,16 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }    
         [WebMethod]
         public string UpdateUserImage(string Json)
         {
-            AccountModel.UpdateUserImage data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.UpdateUserImage>(Json);
             try
             {
+                AccountModel.UpdateUserImage data = Newtonsoft.Json.JsonConvert.DeserializeObject<AccountModel.UpdateUserImage>(Json);
                 int result = _accountcontroller.Update_MemberImage(data);
                 if (result != 0)
                 {
@@ -149,7 +149,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }     

@@ -28,16 +28,16 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
         [WebMethod]
         public string GetArea(string Json)
         {
-            CommonModel.GetArea data = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonModel.GetArea>(Json);
             try
             {
+                CommonModel.GetArea data = Newtonsoft.Json.JsonConvert.DeserializeObject<CommonModel.GetArea>(Json);
                 List<Area> result = _cityareacontroller.GetArea(data.CityID);
                 return ResultModel.OK(result);
             }
@@ -45,7 +45,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
@@ -54,9 +54,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string CreateCodeDef(string Json)
         {
-            CodeDefModel.CreateCodeDef data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.CreateCodeDef>(Json);
             try
             {
+                CodeDefModel.CreateCodeDef data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.CreateCodeDef>(Json);
                 int result = _commoncontroller.SetCreateCodeDef(data);
                 if (result != 0)
                 {
@@ -68,16 +68,16 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
         [WebMethod]
         public string GetCodeDefData(string Json)
         {
-            CodeDefModel.GetCodeDefData data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.GetCodeDefData>(Json);
             try
             {
+                CodeDefModel.GetCodeDefData data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.GetCodeDefData>(Json);
                 List<CodeDef> result = _commoncontroller.GetCodeDef(data.ID).ToList<CodeDef>();
                 return ResultModel.OK(result);
             }
@@ -85,16 +85,16 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
         [WebMethod]
         public string DeleteCodeDef(string Json)
         {
-            CodeDefModel.DeleteCodeDef data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.DeleteCodeDef>(Json);
             try
             {
+                CodeDefModel.DeleteCodeDef data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.DeleteCodeDef>(Json);
                 CodeDef result = _commoncontroller.GetCodeDef(data.ID).ToList<CodeDef>().FirstOrDefault();
                 if (result == null)
                 {
@@ -112,16 +112,16 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }
         [WebMethod]
         public string GetCodeDef(string Json)
         {
-            CodeDefModel.GetCodeDef data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.GetCodeDef>(Json);
             try
             {
+                CodeDefModel.GetCodeDef data = Newtonsoft.Json.JsonConvert.DeserializeObject<CodeDefModel.GetCodeDef>(Json);
                 var result = _commoncontroller.GetCodeDef(data);
                 return ResultModel.OK(result.ResultCount, result.Data);
             }
@@ -129,7 +129,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
             #endregion
         }

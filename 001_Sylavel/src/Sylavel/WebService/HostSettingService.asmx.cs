@@ -28,9 +28,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String CreatePage(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.CreatePage>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.CreatePage>(Json);
                 var ret = _hostsettingcontroller.SetCreatePage(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -40,7 +40,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -58,7 +58,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -68,16 +68,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetSubPages(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetSubPages>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetSubPages>(Json);
                 var ret = _hostsettingcontroller.GetParentPage(m.ParentId);
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -87,16 +87,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetPages(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetPages>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetPages>(Json);
                 var ret = _hostsettingcontroller.GetPages(m);
                 return ResultModel.OK(ret.ResultCount, ret.Data);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -106,16 +106,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetPageData(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetPageData>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetPageData>(Json);
                 var ret = _hostsettingcontroller.GetPageData_ID(m.ID).FirstOrDefault();
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -125,9 +125,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeletePage(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeletePage>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.DeletePage>(Json);
                 var page = _hostsettingcontroller.GetPageData_ID(m.ID).FirstOrDefault();
                 if (page == null)
                     return ResultModel.Error("1001", "找不到此資料" + m.ID);
@@ -141,7 +141,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -151,16 +151,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetRoleByPage(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleByPage>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleByPage>(Json);
                 var ret = _hostsettingcontroller.GetRoleByPage(m.PageID);
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -170,9 +170,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String CreatePageRole(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.CreatePageRole>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.CreatePageRole>(Json);
                 var ret = _hostsettingcontroller.SetCreatePageRole(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -182,12 +182,12 @@ namespace Sylavel.WebService
             catch (MySystemException e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -197,9 +197,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeletePageRole(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeletePageRole>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.DeletePageRole>(Json);
                 var ret = _hostsettingcontroller.SetDeletePageRole(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -209,7 +209,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
         #endregion
@@ -221,9 +221,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String CreateRole(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.CreateRole>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.CreateRole>(Json);
                 var ret = _hostsettingcontroller.SetCreateRole(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -233,7 +233,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -243,16 +243,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetRoles(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoles>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoles>(Json);
                 var ret = _hostsettingcontroller.GetRoles(m);
                 return ResultModel.OK(ret.ResultCount, ret.Data);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -262,16 +262,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetRoleData(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleData>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleData>(Json);
                 var ret = _hostsettingcontroller.GetRoleData_ID(m.ID).ToList<_sys_Roles>().FirstOrDefault();
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -281,9 +281,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeleteRole(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRole>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRole>(Json);
                 var role = _hostsettingcontroller.GetRoleData_ID(m.ID).ToList<_sys_Roles>().FirstOrDefault();
                 if (role == null)
                     return ResultModel.Error("1001", "找不到此資料" + m.ID);
@@ -297,7 +297,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
         #endregion
@@ -310,9 +310,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String CreateRolePage(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.CreateRolePage>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.CreateRolePage>(Json);
                 var ret = _hostsettingcontroller.SetCreateRolePage(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -322,7 +322,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -332,16 +332,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetRolePages(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetRolePages>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetRolePages>(Json);
                 var ret = _hostsettingcontroller.GetRolePages(m);
                 return ResultModel.OK(ret.ResultCount, ret.Data);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -351,9 +351,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeleteRolePage(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRolePage>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRolePage>(Json);
                 var ret = _hostsettingcontroller.SetDeleteRolePage(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -363,7 +363,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
         #endregion
@@ -375,9 +375,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String CreateRoleAccount(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.CreateRoleAccount>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.CreateRoleAccount>(Json);
                 var ret = _hostsettingcontroller.SetCreateRoleAccount(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -387,7 +387,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -397,16 +397,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetRoleAccount(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleAccount>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleAccount>(Json);
                 var ret = _hostsettingcontroller.GetRoleAccount(m);
                 return ResultModel.OK(ret.ResultCount, ret.Data);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -416,9 +416,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeleteRoleAccount(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRoleAccount>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteRoleAccount>(Json);
                 var ret = _hostsettingcontroller.SetDeleteRoleAccount(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -428,7 +428,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -438,16 +438,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetAccountForRole(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetAccountForRole>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetAccountForRole>(Json);
                 var ret = _hostsettingcontroller.GetAccountForRole(m);
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
         #endregion
@@ -459,9 +459,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String CreateMember(string Json)
         {
-            var m = JsonConvert.DeserializeObject<AccountModel.Register>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<AccountModel.Register>(Json);
                 var ret = _accountcontroller.SetRegister(m,"1","USER");
                 if (ret != 0)
                     return ResultModel.OK();
@@ -471,7 +471,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -481,16 +481,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetMember(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetMember>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetMember>(Json);
                 var ret = _hostsettingcontroller.GetMember(m);
                 return ResultModel.OK(ret.ResultCount, ret.Data);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -500,9 +500,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String UpdateMember(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.UpdateMember>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.UpdateMember>(Json);
                 var ret = _hostsettingcontroller.SetUpdateMember(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -512,7 +512,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -522,16 +522,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetMemberData(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetMemberData>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetMemberData>(Json);
                 var ret = _hostsettingcontroller.GetMember_Uid(m.UserId).ToList<AccountViewModel.UserInfo>().FirstOrDefault();
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -541,9 +541,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String DeleteMember(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteMember>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.DeleteMember>(Json);
                 var ret = _hostsettingcontroller.SetDeleteAccount(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -553,7 +553,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -563,9 +563,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String ChangePassword(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.ChangePassword>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.ChangePassword>(Json);
                 var ret = _hostsettingcontroller.ChangePassword(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -575,7 +575,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -585,9 +585,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String ChangeMemberEnabled(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.ChangeMemberEnabled>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.ChangeMemberEnabled>(Json);
                 var ret = _hostsettingcontroller.ChangeMemberEnabled(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -597,7 +597,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -607,9 +607,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public String ChangeRole(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.ChangeRole>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.ChangeRole>(Json);
                 var ret = _hostsettingcontroller.ChangeRole(m);
                 if (ret != 0)
                     return ResultModel.OK();
@@ -619,7 +619,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -629,16 +629,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetRoleByMember(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleByMember>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetRoleByMember>(Json);
                 var ret = _hostsettingcontroller.GetRoleByMember(m.UserId);
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 
@@ -648,16 +648,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public String GetStatusByMember(string Json)
         {
-            var m = JsonConvert.DeserializeObject<HostSettingModel.GetStatusByMember>(Json);
             try
             {
+                var m = JsonConvert.DeserializeObject<HostSettingModel.GetStatusByMember>(Json);
                 var ret = _hostsettingcontroller.GetStatusByMember(m.UserId);
                 return ResultModel.OK(ret);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e.ToString());
+                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
             }
         }
 

@@ -32,10 +32,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public string App_Register(string Json)
         {
-            AppRegister _obj = (AppRegister)JsonConvert.DeserializeObject(Json, typeof(AppRegister));
 
             try
             {
+                AppRegister _obj = (AppRegister)JsonConvert.DeserializeObject(Json, typeof(AppRegister));
                 if (!string.IsNullOrEmpty(_obj.RegerrerUserID))
                 {
                     var DataList = _memberController.GetMemberByReferrerUserID(_obj.RegerrerUserID).ToList<Member>().FirstOrDefault();
@@ -60,7 +60,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
 
 
@@ -72,10 +72,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public string UploadTestData(string Json)
         {
-            List<UploadTestData> _obj = (List<UploadTestData>)JsonConvert.DeserializeObject(Json, typeof(List<UploadTestData>));
 
             try
             {
+                List<UploadTestData> _obj = (List<UploadTestData>)JsonConvert.DeserializeObject(Json, typeof(List<UploadTestData>));
 
 
 
@@ -91,7 +91,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
 
 
@@ -106,9 +106,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMember(string Json)
         {
-            GetMember _obj = (GetMember)JsonConvert.DeserializeObject(Json, typeof(GetMember));
             try
             {
+                GetMember _obj = (GetMember)JsonConvert.DeserializeObject(Json, typeof(GetMember));
                 //前台視角 subRole USER 看所有人 ,  KOL 會員只能看到 PROMOTER / USER
                 string _RoleID = _hostsettingcontroller.GetRoleId("USER", "1");
                 _obj.RoleID = _RoleID;
@@ -119,7 +119,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -127,16 +127,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberData_ID(string Json)
         {
-            GetMemberData_ID _obj = (GetMemberData_ID)JsonConvert.DeserializeObject(Json, typeof(GetMemberData_ID));
             try
             {
+                GetMemberData_ID _obj = (GetMemberData_ID)JsonConvert.DeserializeObject(Json, typeof(GetMemberData_ID));
                 MemberViewModel member = _memberController.GetMember_ID2(_obj.ID);
                 return ResultModel.OK(member, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -144,9 +144,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string CheckMemberID(string Json)
         {
-            CheckMemberID _obj = (CheckMemberID)JsonConvert.DeserializeObject(Json, typeof(CheckMemberID));
             try
             {
+                CheckMemberID _obj = (CheckMemberID)JsonConvert.DeserializeObject(Json, typeof(CheckMemberID));
                 MemberViewModel member = _memberController.GetMember_ID(_obj.UserID);
                 if (member == null)
                     return ResultModel.Error("查無此人", member);
@@ -156,7 +156,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -164,16 +164,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberbyRecommonID(string Json)
         {
-            GetMemberbyRecommonID _obj = (GetMemberbyRecommonID)JsonConvert.DeserializeObject(Json, typeof(GetMemberbyRecommonID));
             try
             {
+                GetMemberbyRecommonID _obj = (GetMemberbyRecommonID)JsonConvert.DeserializeObject(Json, typeof(GetMemberbyRecommonID));
                 DataTable ss = _memberController.GetMember_RecommendID(_obj.ID);
                 return ResultModel.OK(ss, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -181,16 +181,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberByNameIdWithOnline(string Json)
         {
-            GetMemberByNameId _obj = (GetMemberByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberByNameId));
             try
             {
+                GetMemberByNameId _obj = (GetMemberByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberByNameId));
                 OrgData member = _memberController.GetMemberByNameIdWithOnline(_obj.ID, _obj.name);
                 return ResultModel.OK(member, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -198,16 +198,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberByNameId(string Json)
         {
-            GetMemberByNameId _obj = (GetMemberByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberByNameId));
             try
             {
+                GetMemberByNameId _obj = (GetMemberByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberByNameId));
                 DataTable member = _memberController.GetMemberByNameId(_obj.ID, _obj.name);
                 return ResultModel.OK(member, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -217,10 +217,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public string SetCreateMemberList(string Json)
         {
-            SetCreateMemberList _obj = (SetCreateMemberList)JsonConvert.DeserializeObject(Json, typeof(SetCreateMemberList));
 
             try
             {
+                SetCreateMemberList _obj = (SetCreateMemberList)JsonConvert.DeserializeObject(Json, typeof(SetCreateMemberList));
                 var ff = _memberController.SetCreateMemberList(_obj, "1", "MEMBER");
 
                 if (ff != 0)
@@ -233,7 +233,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -241,9 +241,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string ChkParentUserId(string Json)
         {
-            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
             try
             {
+                GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
                 DataTable ss = _memberController.ChkParentUserId(_obj);
 
                 if (ss.Rows.Count > 0)
@@ -254,7 +254,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -262,16 +262,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberDetailByNameId(string Json)
         {
-            GetMemberDetailByNameId _obj = (GetMemberDetailByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberDetailByNameId));
             try
             {
+                GetMemberDetailByNameId _obj = (GetMemberDetailByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberDetailByNameId));
                 var ss = _memberController.GetMemberDetailByNameId(_obj);
                 return ResultModel.OK(ss.ResultCount, ss.Data, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -279,16 +279,16 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberData(string Json)
         {
-            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
             try
             {
+                GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
                 MemberViewModel member = _memberController.GetMemberData(_obj.ID);
                 return ResultModel.OK(member, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -296,9 +296,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetMemberRecommendUser(string Json)
         {
-            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
             try
             {
+                GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
                 DataTable dataTable = _memberController.GetMemberRecommendUser(_obj);
                 var searchItems = dataTable.ToList<MemberRecommend>();
                 var _oneModel = searchItems.FirstOrDefault();
@@ -307,7 +307,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -315,9 +315,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string UpdateMemberDetail(string Json)
         {
-            MemberViewModel _obj = (MemberViewModel)JsonConvert.DeserializeObject(Json, typeof(MemberViewModel));
             try
             {
+                MemberViewModel _obj = (MemberViewModel)JsonConvert.DeserializeObject(Json, typeof(MemberViewModel));
                 var ff = _memberController.UpdateMemberDetail(_obj);
                 if (ff != 0)
                     return ResultModel.OK(null, "");
@@ -327,7 +327,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -335,9 +335,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string DeleteMember(string Json)
         {
-            DeleteMember _obj = (DeleteMember)JsonConvert.DeserializeObject(Json, typeof(DeleteMember));
             try
             {
+                DeleteMember _obj = (DeleteMember)JsonConvert.DeserializeObject(Json, typeof(DeleteMember));
                 var ff = _memberController.DeleteMember(_obj.ID, _obj.UserName);
                 if (ff == 0)
                     return ResultModel.Error("1001", "找不到此資料" + _obj.ID, null);
@@ -350,7 +350,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -358,9 +358,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string ChangePwd(string Json)
         {
-            ChangePwd _obj = (ChangePwd)JsonConvert.DeserializeObject(Json, typeof(ChangePwd));
             try
             {
+                ChangePwd _obj = (ChangePwd)JsonConvert.DeserializeObject(Json, typeof(ChangePwd));
                 var ff = _memberController.ChangePwd(_obj);
                 if (ff != 0)
                     return ResultModel.OK(null, "");
@@ -370,7 +370,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -378,9 +378,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string ChangeMemberEnabled(string Json)
         {
-            ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
             try
             {
+                ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
                 var ff = _memberController.ChangeMemberEnabled(_obj);
                 if (ff != 0)
                     return ResultModel.OK(null, "");
@@ -390,7 +390,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -398,9 +398,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string ChangeMemberLvnParent(string Json)
         {
-            SetMemberLvnParent _obj = (SetMemberLvnParent)JsonConvert.DeserializeObject(Json, typeof(SetMemberLvnParent));
             try
             {
+                SetMemberLvnParent _obj = (SetMemberLvnParent)JsonConvert.DeserializeObject(Json, typeof(SetMemberLvnParent));
                 var ff = _memberController.ChangeMemberLvnParent(_obj);
                 if (ff != 0)
                     return ResultModel.OK(null, "");
@@ -410,7 +410,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -419,9 +419,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetStatus(string Json)
         {
-            ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
             try
             {
+                ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
                 ChangeMemberEnabled model = _memberController.GetStatus(_obj.ID);
 
                 return ResultModel.OK(model, "");
@@ -429,7 +429,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -437,9 +437,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetAuth(string Json)
         {
-            GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
             try
             {
+                GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
                 AuthModel model = _memberController.GetAuth(_obj);
 
                 return ResultModel.OK(model, "");
@@ -447,7 +447,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -455,9 +455,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public void GetPromoter(string Json)
         {
-            string _obj = (string)JsonConvert.DeserializeObject(Json, typeof(string));
             try
             {
+                string _obj = (string)JsonConvert.DeserializeObject(Json, typeof(string));
                 GetPromoter promoter = _memberController.GetPromoter(_obj);
                 string _Promoter = promoter.Name;
                 Context.Response.Write(new JavaScriptSerializer().Serialize(_Promoter));
@@ -474,9 +474,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetPersonalSurvey(string Json)
         {
-            GetMemberSurvey _obj = (GetMemberSurvey)JsonConvert.DeserializeObject(Json, typeof(GetMemberSurvey));
             try
             {
+                GetMemberSurvey _obj = (GetMemberSurvey)JsonConvert.DeserializeObject(Json, typeof(GetMemberSurvey));
                 DataTable dataTable = _memberController.GetPersonalSurvey(_obj);
                 var searchItems = dataTable.ToList<PersonalSurvey>();
                 return ResultModel.OK(searchItems, "");
@@ -484,7 +484,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -492,9 +492,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetPersonalSurveyTimeGroup(string Json)
         {
-            GetMemberSurvey _obj = (GetMemberSurvey)JsonConvert.DeserializeObject(Json, typeof(GetMemberSurvey));
             try
             {
+                GetMemberSurvey _obj = (GetMemberSurvey)JsonConvert.DeserializeObject(Json, typeof(GetMemberSurvey));
                 DataTable dataTable = _memberController.GetPersonalSurveyTimeGroup(_obj);
                 var searchItems = dataTable.ToList<PersonalSurvey>();
                 return ResultModel.OK(searchItems, "");
@@ -502,7 +502,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -510,9 +510,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string GetCategoryTypes(string Json)
         {
-            GetCategoryTypes _obj = (GetCategoryTypes)JsonConvert.DeserializeObject(Json, typeof(GetCategoryTypes));
             try
             {
+                GetCategoryTypes _obj = (GetCategoryTypes)JsonConvert.DeserializeObject(Json, typeof(GetCategoryTypes));
                 DataTable dataTable = _memberController.GetCategoryTypes(_obj);
                 var searchItems = dataTable.ToList<global::Sylavel.Domin.Models.Types>();
                 return ResultModel.OK(searchItems, "");
@@ -520,7 +520,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -528,9 +528,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string CreateMeridianData(string Json)
         {
-            MeridianData _obj = (MeridianData)JsonConvert.DeserializeObject(Json, typeof(MeridianData));
             try
             {
+                MeridianData _obj = (MeridianData)JsonConvert.DeserializeObject(Json, typeof(MeridianData));
                 var ff = _memberController.CreateMeirdianData(_obj);
                 if (ff != 0)
                     return ResultModel.OK(null, "");
@@ -540,7 +540,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -548,9 +548,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string CalcPointsTable(string Json)
         {
-            CalcPointsTable _obj = (CalcPointsTable)JsonConvert.DeserializeObject(Json, typeof(CalcPointsTable));
             try
             {
+                CalcPointsTable _obj = (CalcPointsTable)JsonConvert.DeserializeObject(Json, typeof(CalcPointsTable));
                 var ff = _memberController.CalcPointsTable(_obj);
                 if (ff != 0)
                     return ResultModel.OK(null, "");
@@ -560,7 +560,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
 
         }

@@ -27,9 +27,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string Create(string Json)
         {
-            CreateOrders _obj = (CreateOrders)JsonConvert.DeserializeObject(Json, typeof(CreateOrders));
             try
             {
+                CreateOrders _obj = (CreateOrders)JsonConvert.DeserializeObject(Json, typeof(CreateOrders));
                 var orderid = _ordersController.SetCreateOrders(_obj);
                 if (orderid != "")
                     return ResultModel.OK(orderid, "");
@@ -39,16 +39,16 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
         [WebMethod]
         public string GetOrder(string Json)
         {
-            GetOrders _obj = (GetOrders)JsonConvert.DeserializeObject(Json, typeof(GetOrders));
             try
             {
+                GetOrders _obj = (GetOrders)JsonConvert.DeserializeObject(Json, typeof(GetOrders));
                 if (_obj.Permission == "Administrator" || _obj.Permission == "Admin")
                 {
                     var ss = _ordersController.GetOrders(_obj);
@@ -63,7 +63,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
@@ -72,9 +72,9 @@ namespace Sylavel.WebService
         [WebMethod]
         public string BuyListGetOrder(string Json)
         {
-            OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
             try
             {
+                OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
                 var ss = _ordersController.BuyListGetOrder(_obj).ToList<Orders>().FirstOrDefault();
                 return ResultModel.OK(ss, "");
 
@@ -83,16 +83,16 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
         [WebMethod]
         public string BuyListGetOrder_Details(string Json)
         {
-            OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
             try
             {
+                OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
 
                 DataTable _dataTable = _ordersController.BuyListGetOrder_Details(_obj);
 
@@ -104,48 +104,48 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
         [WebMethod]
         public string SetFreightData(string Json)
         {
-            SetFreightData _obj = (SetFreightData)JsonConvert.DeserializeObject(Json, typeof(SetFreightData));
             try
             {
+                SetFreightData _obj = (SetFreightData)JsonConvert.DeserializeObject(Json, typeof(SetFreightData));
                 bool ss = _ordersController.SetFreightData(_obj);
                 return ResultModel.OK(ss, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
         [WebMethod]
         public string GetFreightData(string Json)
         {
-            GetnSetFreight _obj = (GetnSetFreight)JsonConvert.DeserializeObject(Json, typeof(GetnSetFreight));
             try
             {
+                GetnSetFreight _obj = (GetnSetFreight)JsonConvert.DeserializeObject(Json, typeof(GetnSetFreight));
                 var ss = _ordersController.GetFreightData(_obj).ToList<FreightInfo>().FirstOrDefault();
                 return ResultModel.OK(ss, "");
             }
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 
         [WebMethod]
         public string ClientGetProduct(string Json)
         {
-            OrderIDnProductID _obj = (OrderIDnProductID)JsonConvert.DeserializeObject(Json, typeof(OrderIDnProductID));
             try
             {
+                OrderIDnProductID _obj = (OrderIDnProductID)JsonConvert.DeserializeObject(Json, typeof(OrderIDnProductID));
                 int ss = _ordersController.ClientGetProduct(_obj);
                 if (ss != 0)
                     return ResultModel.OK(null, "");
@@ -156,7 +156,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception.ToString(), null);
+                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
             }
         }
 

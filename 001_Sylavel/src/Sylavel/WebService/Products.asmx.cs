@@ -24,10 +24,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public string Create(string Json)
         {
-            SupplierCreate data = JsonConvert.DeserializeObject<SupplierCreate>(Json);
 
             try
             {
+                SupplierCreate data = JsonConvert.DeserializeObject<SupplierCreate>(Json);
                 int iResult = 0;
                 if (string.IsNullOrEmpty(data.ID))
                 {
@@ -51,7 +51,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
         }
 
@@ -59,10 +59,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public string ProductManage_GetProducts(string Json)
         {
-            ProductList data = JsonConvert.DeserializeObject<ProductList>(Json);
 
             try
             {
+                ProductList data = JsonConvert.DeserializeObject<ProductList>(Json);
                 var datSql = _productsController.ProductManage_GetProducts(data);
                 var result = datSql.Data.ToList<ProductViewModel>();
                 result.ForEach(x => x.ImageList = _productsController.GetProductImage_ID(x.ID).ToList<Product_Images>());
@@ -73,7 +73,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
         }
 
@@ -82,9 +82,9 @@ namespace Sylavel.WebService
         public string GetProductsData(string Json)
         {
 
-            GetProductsData data = JsonConvert.DeserializeObject<GetProductsData>(Json);
             try
             {
+                GetProductsData data = JsonConvert.DeserializeObject<GetProductsData>(Json);
                 var result = _productsController.GetProducts_ID(data.ID).ToList<ProductViewModel>().FirstOrDefault();
                 var resultVideoList = _productsController.GetProductVideo_ID(data.ID).ToList<Product_Videos>();
                 var resultImageList = _productsController.GetProductImage_ID(data.ID).ToList<Product_Images>();
@@ -102,7 +102,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
         }
 
@@ -132,10 +132,10 @@ namespace Sylavel.WebService
         [WebMethod]
         public string BuyerGetProducts(string Json)
         {
-            ProductList data = JsonConvert.DeserializeObject<ProductList>(Json);
 
             try
             {
+                ProductList data = JsonConvert.DeserializeObject<ProductList>(Json);
                 var datSql = _productsController.BuyerGetProducts(data);
                 var result = datSql.Data.ToList<ProductViewModel>();
                 result.ForEach(x => x.ImageList = _productsController.GetProductImage_ID(x.ID).ToList<Product_Images>());
@@ -147,7 +147,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex.ToString());
+                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
             }
         }
 

@@ -40,7 +40,7 @@ namespace Sylavel.Views.Sys
                     var thisPage = userMenu.Where(x => x.Url == PagePath).FirstOrDefault();
                     var ParentPage = userMenu.Where(x => x.Id == thisPage.ParentId).FirstOrDefault();
                     this.lit_Title.Text = "<h3 class=\"kt-subheader__title\">" + thisPage.Name + "</h3>";
-                    this.lit_Parent.Text = "<a href=\"/" + ProjectName + "/index\" class=\"kt-subheader__breadcrumbs-link\">" + ParentPage.Name + "</a>";
+                    this.lit_Parent.Text = "<a href=\"/" + ProjectName + "/index\" class=\"kt-subheader__breadcrumbs-link\">" + ParentPage?.Name + "</a>";
                     this.lit_Page.Text = "<a href=\"" + thisPage.Url + "\" class=\"kt-subheader__breadcrumbs-link\">" + thisPage.Name + "</a>";
                     this.Page.Title = thisPage.Name;
                 }
