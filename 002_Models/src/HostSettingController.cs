@@ -735,9 +735,9 @@ VALUES
             MySqlParam deleteParam = new MySqlParam();
             deleteParam.SqlParameter = new List<SqlParameter>();
             deleteParam.sql = $@"DELETE FROM _sys_AccountRole
-                          WHERE RoleID = @RoleID;";
+                          WHERE UserID = @UserID;";
 
-            deleteParam.SqlParameter.Add(new SqlParameter("@RoleID", fam.RoleID));
+            deleteParam.SqlParameter.Add(new SqlParameter("@UserID", fam.UserID));
             list.Add(deleteParam);
 
             MySqlParam Param = new MySqlParam();
@@ -1084,7 +1084,7 @@ VALUES
                            WHERE UserId = @UserId";
             List<SqlParameter> p = new List<SqlParameter>();
             p.Add(new SqlParameter("@UserId", UserId));
-            var result = SqlHelper.QueryToList<_sys_AccountRole>(sql, p).FirstOrDefault().RoleID;
+            var result = SqlHelper.QueryToList<_sys_AccountRole>(sql, p).FirstOrDefault()?.RoleID;
 
             return result;
         }

@@ -40,6 +40,8 @@ namespace Sylavel.Tests
         {
             service.InitAccount();
             Assert.True((bool)Result(service.Register("{\"Account\":\"amy\",\"Password\":\"pw1\",\"Name\":\"Amy\"}"))["Status"]);
+            string publicKey = (string)new global::Sylavel.Domin.Models.SqlCommonHelper().Query("SELECT PublicKey FROM _sys_Account WHERE Account = 'amy'", new System.Collections.Generic.List<System.Data.SqlClient.SqlParameter>()).Rows[0][0];
+            Assert.Equal(256, System.Convert.FromBase64String(System.Xml.Linq.XElement.Parse(publicKey).Element("Modulus").Value).Length);
             var found = Result(service.CheckHaveAccount("{\"Account\":\"amy\"}"));
             Assert.Equal("2", (string)Data(found.ToString())["Status"]);
             Assert.False((bool)Result(service.CheckHaveAccount("{\"Account\":\"nobody\"}"))["Status"]);

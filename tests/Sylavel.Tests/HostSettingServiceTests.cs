@@ -66,8 +66,14 @@ namespace Sylavel.Tests
             string host = HostUserId();
             Assert.True((bool)Result(Call(service.CreateRoleAccount, new { RoleID = role, UserID = host }))["Status"]);
             Assert.Equal(host, (string)Data(Call(service.GetRoleAccount, new { RoleID = role, PageIndex = "1", PageSize = "10" })).Single()["UserId"]);
+            Assert.Equal(role, (string)Data(Call(service.GetRoleByMember, new { UserId = host })));
+            Call(service.CreateMember, new { Account = "bob", Password = "pw1", Name = "Bob" });
+            string bob = (string)Data(Call(service.GetMember, new { Name = "Bob", PageIndex = "1", PageSize = "10" })).Single()["UserId"];
+            Assert.True((bool)Result(Call(service.CreateRoleAccount, new { RoleID = role, UserID = bob }))["Status"]);
+            Assert.Equal(2, Data(Call(service.GetRoleAccount, new { RoleID = role, PageIndex = "1", PageSize = "10" })).Count());
             Assert.True((bool)Result(Call(service.DeleteRoleAccount, new { RoleID = role, UserID = host }))["Status"]);
-            Assert.Empty(Data(Call(service.GetRoleAccount, new { RoleID = role, PageIndex = "1", PageSize = "10" })));
+            Assert.Equal(bob, (string)Data(Call(service.GetRoleAccount, new { RoleID = role, PageIndex = "1", PageSize = "10" })).Single()["UserId"]);
+            Assert.True((bool)Result(Call(service.GetRoleByMember, new { UserId = host }))["Status"]);
 
             Assert.True((bool)Result(Call(service.DeleteRole, new { ID = role, UserName = "host" }))["Status"]);
             Assert.DoesNotContain(Data(Call(service.GetRoles, new { PageIndex = "1", PageSize = "10" })), r => (string)r["Id"] == role);

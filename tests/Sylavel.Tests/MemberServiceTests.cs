@@ -57,6 +57,7 @@ namespace Sylavel.Tests
             Assert.True((bool)Result(Call(service.SetCreateMemberList, new { Name = "Dan", Account = "dan", Password = "pw", RecommendCode = (string)amy["RecommendCode"] }))["Status"]);
             var dan = Data(Call(service.GetMemberByNameId, new { ID = (string)amy["UserId"], name = "" }));
             Assert.Equal(new[] { "amy Name", "ben Name", "Dan" }, dan.Select(m => (string)m["Name"]).OrderBy(n => n));
+            Assert.Equal(0, new MemberController().SetCreateMemberList(new MemberModel.SetCreateMemberList { Name = "Eve", Account = "eve", Password = "pw", RecommendCode = "RIDnone" }, "1"));
         }
 
         [Fact]

@@ -81,6 +81,7 @@ namespace Sylavel.Tests
             Assert.True((bool)Data(Call(service.SetFreightData, new { ID = id, Status = "T", FreightName = "黑貓", FreightNo = "A123", SupplierID = "S01", ProductID = "P1" })));
             Assert.Equal("A123", (string)Data(Call(service.GetFreightData, new { ID = id, SupplierID = "S01" }))["FreightNo"]);
             Assert.Equal("T", Status(id));
+            Assert.Equal("", (string)Data(Call(service.BuyListGetOrder_Details, new { ID = id })).Single(d => (string)d["ProductID"] == "P2")["FreightNo"]);
 
             Assert.True((bool)Result(Call(service.ClientGetProduct, new { OrderID = id, ProductID = "P1" }))["Status"]);
             Assert.Equal("T", Status(id));
@@ -107,7 +108,8 @@ namespace Sylavel.Tests
             Assert.Equal(2, controller.OrderList_GetOrders(new OrdersModel.GetOrders { CompanyID = "S01", SearchProductName = "tea", PageIndex = "1", PageSize = "10" }).ResultCount);
             Assert.Equal(2, controller.GetOrders_ByFranchisee(new OrdersModel.GetOrders { UserID = "UID1", PageIndex = "1", PageSize = "10" }).ResultCount);
 
-            controller.SetFreightData(new OrdersModel.SetFreightData { ID = id, Status = "T", FreightName = "黑貓", FreightNo = "A123" });
+            foreach (string product in new[] { "P1", "P2" })
+                controller.SetFreightData(new OrdersModel.SetFreightData { ID = id, Status = "T", FreightName = "黑貓", FreightNo = "A123", SupplierID = "S01", ProductID = product });
             var shipped = controller.GetOrders_BySupplier(query);
             Assert.Equal(2, shipped.ResultCount);
             Assert.Equal(id, (string)shipped.Data.Rows[0]["OrderID"]);
@@ -131,13 +133,14 @@ namespace Sylavel.Tests
             Assert.Equal("P", Status(fresh));
         }
 
-        private static string Statement(string name, string vmAccount, string credit)
+        private static string Statement(string name, string vmAccount, string credit, bool emptyLastRow = true)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory + "Excels/Upload/";
             Directory.CreateDirectory(folder);
             var lines = Enumerable.Range(0, 6).Select(i => "Statement line " + i + ",,,,,").ToList();
             lines.Add("10 Dec 2026,11 Dec 2026,ATM,轉入 " + vmAccount + ",," + credit);
-            lines.Add(",,,,,");
+            if (emptyLastRow)
+                lines.Add(",,,,,");
             File.WriteAllLines(Path.Combine(folder, name), lines);
             return name;
         }
@@ -146,7 +149,7 @@ namespace Sylavel.Tests
         public void BankStatementMarksPaidOrdersAndIsRecorded()
         {
             string vm = CreateOrder(), other = CreateOrder();
-            string file = Statement("statement-" + Guid.NewGuid().ToString("N") + ".csv", vm, "1000.00");
+            string file = Statement("statement-" + Guid.NewGuid().ToString("N") + ".csv", vm, "1000.00", false);
             var upload = controller.UploadExcel(new OrdersModel.UploadFiles { FileName = file, Extension = "csv", CompanyID = "S01" });
             Assert.True(upload.Status);
             Assert.Equal("W", Status(vm.Substring(0, 13)));

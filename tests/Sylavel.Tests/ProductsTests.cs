@@ -88,8 +88,12 @@ namespace Sylavel.Tests
             create.ImageList.Add(new Product_Images { ImageUrl = "/img/o.png", ImagePath = "o.png" });
             create.VideoList.Add(new Product_Videos { YoutubeUrl = "https://youtu.be/o" });
             Assert.Equal(3, controller.CreateProducts(create));
-            Assert.Equal(3, controller.SetCreateProducts(new ProductsModel.SupplierCreate { UserName = "sup", Name = "Pu-erh", CompanyID = "S02", Price = 300, ImageList = create.ImageList, VideoList = create.VideoList }));
-            string oolong = (string)controller.GetProduct_ID("oolong").Rows[0]["ID"];
+            Assert.Equal(5, controller.SetCreateProducts(new ProductsModel.SupplierCreate { UserName = "sup", Name = "Pu-erh", CompanyID = "S02", Price = 300, ImageList = create.ImageList, VideoList = create.VideoList }));
+            string oolong = (string)controller.GetProduct_ID("oolong").Rows[0]["ID"], puerh = (string)controller.GetProduct_ID("pu-erh").Rows[0]["ID"];
+            Func<string> history = () => string.Join(",", sql.Query("SELECT ProductID, Name, Status FROM Products_History", new List<SqlParameter>()).Rows.Cast<System.Data.DataRow>().Select(r => r[0] + " " + r[1] + " " + r[2]));
+            Assert.Equal(puerh + " Pu-erh S", history());
+            controller.SetCreateProducts(new ProductsModel.SupplierCreate { ID = puerh, UserName = "sup", Name = "Pu-erh 2", CompanyID = "S02", Price = 300 });
+            Assert.Equal(puerh + " Pu-erh 2 S", history());
             Assert.Equal(1, controller.GetProductImage_ID(oolong).Rows.Count);
             Assert.Equal("https://youtu.be/o", (string)controller.GetProduct_ID("oolong").Rows[0]["YoutubeUrl"]);
 
@@ -107,10 +111,10 @@ namespace Sylavel.Tests
             sql.InsertUpdateQuery(new List<MySqlParam>
             {
                 new MySqlParam { sql = "INSERT INTO Member (UserId, BuyParentUserId) VALUES ('UIDbuyer', 'UIDparent')" },
-                new MySqlParam { sql = "INSERT INTO Member_BroadCast (ID, BuyParentUserId, BonusProfit) VALUES (@ID, 'UIDparent', 5)", SqlParameter = { new SqlParameter("@ID", oolong) } }
+                new MySqlParam { sql = "INSERT INTO Member_BroadCast (ID, BuyParentUserId, BonusProfit) VALUES (@ID, 'UIDparent', 5), (@ID2, 'UIDparent', 5)", SqlParameter = { new SqlParameter("@ID", oolong), new SqlParameter("@ID2", puerh) } }
             });
             var broadcast = controller.GetProducts(new ProductsModel.ProductList { UserID = "UIDbuyer", PageIndex = "1", PageSize = "10" });
-            Assert.Equal(oolong, (string)broadcast.Data.Rows.Cast<System.Data.DataRow>().Single()["ID"]);
+            Assert.Equal(new[] { oolong, puerh }, broadcast.Data.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["ID"]).OrderBy(i => i));
         }
     }
 }

@@ -774,7 +774,10 @@ VALUES
                 List<SqlParameter> chkparams = new List<SqlParameter>();
                 chkparams.Add(new SqlParameter("@code", model.RecommendCode));
 
-                referrerUserID = SqlHelper.Query(chksql, chkparams).Rows[0]["UserId"].ToString();
+                DataTable referrer = SqlHelper.Query(chksql, chkparams);
+                if (referrer.Rows.Count == 0)
+                    return 0;
+                referrerUserID = referrer.Rows[0]["UserId"].ToString();
             }
 
             MySqlParam Member = new MySqlParam();

@@ -606,7 +606,7 @@ VALUES
 
                     for (int i = 6; ; i++)
                     {
-                        if (string.IsNullOrEmpty(d.Rows[i][3].ToString()))
+                        if (i >= d.Rows.Count || string.IsNullOrEmpty(d.Rows[i][3].ToString()))
                         {
                             RowEndCounter = i;
                             break;
@@ -695,7 +695,7 @@ VALUES((SELECT ID FROM UploadExcel WHERE ExcelName = @File),
                     ChkDeadline(Jlist.CompanyID);
 
                     List<SqlParameter> sqlPsStatus = new List<SqlParameter>();
-                    string[] parameterNames = LlExplodeOrderID.Select((x, i) => "@compid" + i).ToArray();
+                    string[] parameterNames = LlExplodeOrderID.Select((x, i) => "@compid" + i).DefaultIfEmpty("NULL").ToArray();
 
                     sqlPsStatus.Add(new SqlParameter("@ID", Jlist.CompanyID));
                     for (int i = 0; i < LlExplodeOrderID.Count; i++)
@@ -748,7 +748,7 @@ SELECT O.ID  FROM Orders O WHERE O.ID IN (SELECT OD.OrderID FROM Order_Details O
 
             MySqlParam sqlFrieghtParam = new MySqlParam();
 
-            sqlFrieghtParam.sql = @"UPDATE Order_Details SET Status = @Status, FreightName = @FreightName, FreightNo = @FreightNo Where OrderID = @ID";
+            sqlFrieghtParam.sql = @"UPDATE Order_Details SET Status = @Status, FreightName = @FreightName, FreightNo = @FreightNo Where OrderID = @ID AND CompanyID = @CompanyID AND ProductID = @ProductID";
 
             sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@FreightName", String.IsNullOrEmpty(model.FreightName) ? "" : model.FreightName));
             sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@FreightNo", String.IsNullOrEmpty(model.FreightNo) ? "" : model.FreightNo));
@@ -790,7 +790,7 @@ SELECT O.ID  FROM Orders O WHERE O.ID IN (SELECT OD.OrderID FROM Order_Details O
             StringBuilder sb = new StringBuilder();
             List<SqlParameter> sqlPs = new List<SqlParameter>();
 
-            sb.AppendLine(@"SELECT FreightName, FreightNo FROM Order_Details WHERE OrderID = @ID ");
+            sb.AppendLine(@"SELECT FreightName, FreightNo FROM Order_Details WHERE OrderID = @ID AND CompanyID = @CompanyID ");
             sqlPs.Add(new SqlParameter("@ID", model.ID));
             sqlPs.Add(new SqlParameter("@CompanyID", model.SupplierID));
 
@@ -855,7 +855,7 @@ SELECT O.ID  FROM Orders O WHERE O.ID IN (SELECT OD.OrderID FROM Order_Details O
 
             sqlPs.Add(new SqlParameter("@Acc", Account));
 
-            string iResult = SqlHelper.Query(sb.ToString(), sqlPs).Rows[0].ItemArray[0].ToString();
+            string iResult = SqlHelper.Query(sb.ToString(), sqlPs).Rows.Cast<DataRow>().Select(r => r.ItemArray[0].ToString()).FirstOrDefault();
 
             if (String.IsNullOrEmpty(iResult))
                 return "";

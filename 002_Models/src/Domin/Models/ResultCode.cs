@@ -63,6 +63,7 @@ namespace Sylavel.Domin.Models
         {
             new ResultCodeDef() { Code = "0000", Message="執行成功", HttpStatusCode = HttpStatusCode.OK},
             new ResultCodeDef() { Code = "0001", Message="參數錯誤", HttpStatusCode = HttpStatusCode.BadRequest},
+            new ResultCodeDef() { Code = "0002", Message="產生MAC錯誤", HttpStatusCode = HttpStatusCode.InternalServerError},
             new ResultCodeDef() { Code = "0006", Message="參數錯誤,{0}", HttpStatusCode = HttpStatusCode.BadRequest},
             new ResultCodeDef() { Code = "S001", Message="已有此筆資料", HttpStatusCode = HttpStatusCode.BadRequest},
             new ResultCodeDef() { Code = "L001", Message="查無此帳號：{0}", HttpStatusCode = HttpStatusCode.OK},
@@ -70,6 +71,7 @@ namespace Sylavel.Domin.Models
             new ResultCodeDef() { Code = "L999", Message="登入失敗", HttpStatusCode = HttpStatusCode.OK},
             new ResultCodeDef() { Code = "C999", Message="登入失敗，帳號：{0}", HttpStatusCode = HttpStatusCode.OK},
             new ResultCodeDef() { Code = "9900", Message="參數錯誤，解密失敗", HttpStatusCode = HttpStatusCode.InternalServerError},
+            new ResultCodeDef() { Code = "9999", Message="系統錯誤", HttpStatusCode = HttpStatusCode.InternalServerError},
         };
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Sylavel.Domin.Models
         /// <summary>回傳 (公鑰, 私鑰)</summary>
         public Tuple<string, string> GenerateRSAKeys()
         {
-            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(1024))
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(2048))
             {
                 return Tuple.Create(rsa.ToXmlString(false), rsa.ToXmlString(true));
             }

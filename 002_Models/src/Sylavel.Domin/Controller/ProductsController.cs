@@ -115,14 +115,14 @@ namespace Sylavel.Domin.Controller
             counsql.AppendLine(@"SELECT Count(*) AS Count
                               FROM Products
                               WHERE Status <> '0' 
-                              AND ID = (SELECT MB.ID FROM Member_BroadCast MB WHERE MB.BuyParentUserId = (SELECT c.BuyParentUserId FROM Member c WHERE c.UserId = @UserId)) "); //原為D(已刪除)，看活動需求，變更活動狀態失敗改to上架(結束時間寫0(過期))
+                              AND ID IN (SELECT MB.ID FROM Member_BroadCast MB WHERE MB.BuyParentUserId = (SELECT c.BuyParentUserId FROM Member c WHERE c.UserId = @UserId)) "); //原為D(已刪除)，看活動需求，變更活動狀態失敗改to上架(結束時間寫0(過期))
             datasql.AppendLine(@"SELECT *
 ,(SELECT CodeText FROM CodeDef WHERE CodeType = 'ProductCategory' AND CodeID = PD.CategoryID AND sys_Status = '1') as Category
 ,(SELECT Name FROM Supplier WHERE ID = PD.CompanyID) as Company
 ,(SELECT TOP 1 ImageUrl FROM Product_Images WHERE ProductID = PD.ID) AS ImageUrl
                               FROM Products PD
                               WHERE Status <> '0' 
-                              AND PD.ID = (SELECT MB.ID FROM Member_BroadCast MB WHERE MB.BuyParentUserId = (SELECT c.BuyParentUserId FROM Member c WHERE c.UserId = @UserId))"); //原為D(已刪除)，看活動需求，變更活動狀態失敗改to上架(結束時間寫0(過期))
+                              AND PD.ID IN (SELECT MB.ID FROM Member_BroadCast MB WHERE MB.BuyParentUserId = (SELECT c.BuyParentUserId FROM Member c WHERE c.UserId = @UserId))"); //原為D(已刪除)，看活動需求，變更活動狀態失敗改to上架(結束時間寫0(過期))
 
             if (!string.IsNullOrWhiteSpace(Jobj.ID))
             {
@@ -528,7 +528,8 @@ VALUES
             MySqlParam famHistorySql = new MySqlParam();
 
             famHistorySql.SqlParameter = new List<SqlParameter>();
-            famHistorySql.sql = @"UPDATE [Products_History]
+            famHistorySql.sql = @"INSERT INTO [Products_History] ([ID]) VALUES (@ID);
+                          UPDATE [Products_History]
                           SET [sys_updateuser] = @sys_updateuser,
                               [sys_updatedate] = GetDate(),
                               [Status] = @Status,
@@ -825,6 +826,59 @@ VALUES
                 listSql.Add(famImageSql);
             }
 
+            #region PruductsHistory Insert/Update
+
+            MySqlParam famHistorySql = new MySqlParam();
+
+            famHistorySql.SqlParameter = new List<SqlParameter>();
+            famHistorySql.sql = @"DELETE FROM [Products_History] WHERE ID=@ID;
+                          INSERT INTO [Products_History] ([ID]) VALUES (@ID);
+                          UPDATE [Products_History]
+                          SET [sys_updateuser] = @sys_updateuser,
+                              [sys_updatedate] = GetDate(),
+                              [Status] = @Status,
+                              [StatusDescript] = @StatusDescript,
+                              [ID] = @ID,
+                              [ProductID] = @ProductID,
+                              [No] = @No,
+                              [Name] = @Name,
+                              [EngName] = @EngName,
+                              [CategoryID] = @CategoryID,
+                              [CompanyID] = @CompanyID,
+                              [StartTime] = @StartTime,
+                              [CloseTime] = @CloseTime,
+                              [DiscountPrice] = @DiscountPrice,
+                              [Price] = @Price,
+                              [Cost] = @Cost,
+                              [IntroducerID] = @IntroducerID,
+                              [LimitCount] = @LimitCount,
+                              [Description] = @Description,
+                              [Slogan] = @Slogan
+                          WHERE ID=@ID";
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@sys_updateuser", famHistory.sys_updateuser));
+
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@Status", famHistory.Status));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@StatusDescript", famHistory.StatusDescript));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@ID", famHistory.ID));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@ProductID", famHistory.ProductID));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@No", famHistory.No));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@Name", famHistory.Name));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@EngName", famHistory.EngName));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@CategoryID", famHistory.CategoryID));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@CompanyID", famHistory.CompanyID));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@StartTime", famHistory.StartTime));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@CloseTime", famHistory.CloseTime));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@DiscountPrice", famHistory.DiscountPrice));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@Price", famHistory.Price));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@Cost", famHistory.Cost));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@IntroducerID", famHistory.IntroducerID));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@LimitCount", famHistory.LimitCount));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@Description", famHistory.Description));
+            famHistorySql.SqlParameter.Add(new System.Data.SqlClient.SqlParameter("@Slogan", famHistory.Slogan));
+            listSql.Add(famHistorySql);
+
+            #endregion
+
             return SqlHelper.InsertUpdateQuery(listSql);
         }
 
@@ -924,6 +978,7 @@ VALUES
             {
                 //產生商品流水號ID
                 products.ID = sNum.GetNewGuidID("Products", "ID", "", "000", "yyyyMMdd");
+                productsHistory.ID = productsHistory.ProductID = products.ID;
 
                 if (string.IsNullOrWhiteSpace(products.No)) //沒品號則新增編號
                 {
