@@ -45,7 +45,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -66,7 +66,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -87,7 +87,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -112,7 +112,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }   
@@ -128,7 +128,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }    
@@ -149,7 +149,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }     

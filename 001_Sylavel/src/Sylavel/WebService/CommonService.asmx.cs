@@ -28,7 +28,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -45,7 +45,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -68,7 +68,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -85,7 +85,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -112,7 +112,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }
@@ -129,7 +129,7 @@ namespace Sylavel.WebService
             catch (System.Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), "");
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
             #endregion
         }

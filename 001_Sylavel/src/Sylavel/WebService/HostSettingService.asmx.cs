@@ -40,7 +40,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -141,7 +141,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -160,7 +160,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -182,12 +182,12 @@ namespace Sylavel.WebService
             catch (MySystemException e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
         #endregion
@@ -233,7 +233,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -252,7 +252,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -271,7 +271,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
         #endregion
@@ -322,7 +322,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -341,7 +341,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -363,7 +363,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
         #endregion
@@ -387,7 +387,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -406,7 +406,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -428,7 +428,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -447,7 +447,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
         #endregion
@@ -471,7 +471,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -490,7 +490,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -512,7 +512,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), Json);
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -531,7 +531,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -553,7 +553,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -575,7 +575,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -597,7 +597,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -619,7 +619,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -638,7 +638,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 
@@ -657,7 +657,7 @@ namespace Sylavel.WebService
             catch (Exception e)
             {
                 MyLog.WriteLog(e.ToString(), "");
-                return ResultModel.SystemError(e is MySystemException ? e.Message : "失敗");
+                return ResultModel.SystemError(e);
             }
         }
 

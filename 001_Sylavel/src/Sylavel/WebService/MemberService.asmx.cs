@@ -60,7 +60,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
 
 
@@ -91,7 +91,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
 
 
@@ -119,7 +119,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -173,7 +173,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -190,7 +190,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -207,7 +207,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -233,7 +233,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -254,7 +254,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -271,7 +271,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -288,7 +288,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -327,7 +327,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -350,7 +350,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -370,7 +370,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -390,7 +390,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -410,7 +410,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -429,7 +429,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -447,7 +447,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -484,7 +484,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -502,7 +502,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -520,7 +520,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -540,7 +540,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -560,7 +560,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), "");
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
 
         }

@@ -39,7 +39,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -104,7 +104,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Sylavel.WebService
             catch (Exception _Exception)
             {
                 MyLog.WriteLog(_Exception.ToString(), Json);
-                return ResultModel.SystemError(_Exception is MySystemException ? _Exception.Message : "失敗", null);
+                return ResultModel.SystemError(_Exception, null);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Sylavel.WebService
             catch (Exception ex)
             {
                 MyLog.WriteLog(ex.ToString(), Json);
-                return ResultModel.SystemError(ex is MySystemException ? ex.Message : "失敗");
+                return ResultModel.SystemError(ex);
             }
         }
 

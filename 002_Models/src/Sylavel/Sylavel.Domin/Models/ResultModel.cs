@@ -61,6 +61,11 @@ namespace Sylavel.Domin.Models
             return JsonConvert.SerializeObject(result);
         }
 
+        public static string SystemError(System.Exception ex, object data = null)
+        {
+            return SystemError(ex is MySystemException ? ex.Message : "失敗", data);
+        }
+
         public static string Error(MySystemException ex)
         {
             dynamic result = new JObject();
