@@ -3,7 +3,7 @@
 # through the pages, and posts to the upload handler. Ends with "smoke: N passed, N failed".
 set -uo pipefail
 root="$(cd "$(dirname "$0")/.." && pwd)"
-site="$root/001_Sylavel/src/Sylavel"
+site="$root/Sylavel"
 base="http://127.0.0.1:54679"
 work="$(mktemp -d)"
 passed=0 failed=0
