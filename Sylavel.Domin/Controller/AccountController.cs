@@ -203,7 +203,7 @@ GetDate(),
             Tuple<string, string> TupleRsa = rsa.GenerateRSAKeys();
             string Token = rsa.EncryptString(TupleRsa.Item1, "<default-host-password>");
 
-            MySqlParam trigger_first_acount = new MySqlParam()
+            MySqlParam insert_Account = new MySqlParam()
             {
                 sql = @"INSERT INTO [_sys_Account] ([sys_createdate],[sys_createuser],[sys_updatedate],[sys_updateuser],[Status],[UserId],[Account],[Token],[PrivateKey],[PublicKey])
 VALUES
@@ -227,7 +227,7 @@ GetDate() ,
             new SqlParameter("@PrivateKey", TupleRsa.Item2),
             new SqlParameter("@PublicKey", TupleRsa.Item1)}
             };
-            sqlInfoList.Add(trigger_first_acount);
+            sqlInfoList.Add(insert_Account);
             List<DefaultRule> RoleList = new List<DefaultRule>() {
                 new DefaultRule()
                 {

@@ -380,7 +380,7 @@ namespace Sylavel.Domin.Controller
 
         public int Insert_Orders(Orders fam)
         { 
-            List<MySqlParam> sqlFamilly = new List<MySqlParam>();
+            List<MySqlParam> sqlFamily = new List<MySqlParam>();
             //這邊先做 插入Orders
             MySqlParam sqlParam = new MySqlParam();
 
@@ -430,7 +430,7 @@ GetDate(),
             sqlParam.SqlParameter.Add(new SqlParameter("@Price", fam.Price));
             sqlParam.SqlParameter.Add(new SqlParameter("@VMAccount", fam.VMAccount));
 
-            sqlFamilly.Add(sqlParam);
+            sqlFamily.Add(sqlParam);
 
             foreach (var detailfam in fam.DetailList)
             {
@@ -475,16 +475,16 @@ VALUES
                 sqlParamDetail.SqlParameter.Add(new SqlParameter("@Status", detailfam.Status));
 
 
-                sqlFamilly.Add(sqlParamDetail);
+                sqlFamily.Add(sqlParamDetail);
 
             }
 
-            return SqlHelper.InsertUpdateQuery(sqlFamilly);
+            return SqlHelper.InsertUpdateQuery(sqlFamily);
         }
 
         public int Update_Orders(Orders fam)
         {
-            List<MySqlParam> sqlFamilly = new List<MySqlParam>();
+            List<MySqlParam> sqlFamily = new List<MySqlParam>();
 
             MySqlParam sqlParam = new MySqlParam();
 
@@ -526,9 +526,9 @@ VALUES
             sqlParam.SqlParameter.Add(new SqlParameter("@Tel", fam.Tel));
             sqlParam.SqlParameter.Add(new SqlParameter("@Price", fam.Price));
 
-            sqlFamilly.Add(sqlParam);
+            sqlFamily.Add(sqlParam);
 
-            return SqlHelper.InsertUpdateQuery(sqlFamilly);
+            return SqlHelper.InsertUpdateQuery(sqlFamily);
         }
 
         public int Change_OrderStatus(string ID, string UserName, string Status)
@@ -746,19 +746,19 @@ SELECT O.ID  FROM Orders O WHERE O.ID IN (SELECT OD.OrderID FROM Order_Details O
 
             #region 更新貨運
 
-            MySqlParam sqlFrieghtParam = new MySqlParam();
+            MySqlParam sqlFreightParam = new MySqlParam();
 
-            sqlFrieghtParam.sql = @"UPDATE Order_Details SET Status = @Status, FreightName = @FreightName, FreightNo = @FreightNo Where OrderID = @ID AND CompanyID = @CompanyID AND ProductID = @ProductID";
+            sqlFreightParam.sql = @"UPDATE Order_Details SET Status = @Status, FreightName = @FreightName, FreightNo = @FreightNo Where OrderID = @ID AND CompanyID = @CompanyID AND ProductID = @ProductID";
 
-            sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@FreightName", String.IsNullOrEmpty(model.FreightName) ? "" : model.FreightName));
-            sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@FreightNo", String.IsNullOrEmpty(model.FreightNo) ? "" : model.FreightNo));
-            sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@ID", model.ID));
-            sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@Status", model.Status));
-            sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@CompanyID", model.SupplierID));
-            sqlFrieghtParam.SqlParameter.Add(new SqlParameter("@ProductID", model.ProductID));
+            sqlFreightParam.SqlParameter.Add(new SqlParameter("@FreightName", String.IsNullOrEmpty(model.FreightName) ? "" : model.FreightName));
+            sqlFreightParam.SqlParameter.Add(new SqlParameter("@FreightNo", String.IsNullOrEmpty(model.FreightNo) ? "" : model.FreightNo));
+            sqlFreightParam.SqlParameter.Add(new SqlParameter("@ID", model.ID));
+            sqlFreightParam.SqlParameter.Add(new SqlParameter("@Status", model.Status));
+            sqlFreightParam.SqlParameter.Add(new SqlParameter("@CompanyID", model.SupplierID));
+            sqlFreightParam.SqlParameter.Add(new SqlParameter("@ProductID", model.ProductID));
 
 
-            sqlParamsAll.Add(sqlFrieghtParam);
+            sqlParamsAll.Add(sqlFreightParam);
 
             #endregion
 
@@ -899,7 +899,7 @@ HAVING DATEDIFF(day, sys_createdate , GetDate()) > 3
 
         public DateTime DateTimeB2C(string bkstr)
         {
-            Dictionary<string, string> bkI = new Dictionary<string, string>
+            Dictionary<string, string> monthNumbers = new Dictionary<string, string>
             {
                 {
                     "Jan",
@@ -954,12 +954,12 @@ HAVING DATEDIFF(day, sys_createdate , GetDate()) > 3
             string d = bkstr.Substring(0, 2);
             string M = bkstr.Substring(3, 3);
             string y = bkstr.Substring(7, 4);
-            return Convert.ToDateTime(string.Format("{0}-{1}-{2}", y, bkI[M], d));
+            return Convert.ToDateTime(string.Format("{0}-{1}-{2}", y, monthNumbers[M], d));
         }
 
         public int ClientGetProduct(OrderIDnProductID model)
         {
-            List<MySqlParam> sqlFamilly = new List<MySqlParam>();
+            List<MySqlParam> sqlFamily = new List<MySqlParam>();
 
             MySqlParam sqlParamProduct = new MySqlParam();
 
@@ -968,9 +968,9 @@ HAVING DATEDIFF(day, sys_createdate , GetDate()) > 3
             sqlParamProduct.SqlParameter.Add(new SqlParameter("@OrderID", model.OrderID));
             sqlParamProduct.SqlParameter.Add(new SqlParameter("@ProductID", model.ProductID));
 
-            sqlFamilly.Add(sqlParamProduct);
+            sqlFamily.Add(sqlParamProduct);
 
-            int sqlResult = SqlHelper.InsertUpdateQuery(sqlFamilly);
+            int sqlResult = SqlHelper.InsertUpdateQuery(sqlFamily);
 
             //查訂單的詳細項目 是否有都 收到商品 有則將訂單改為已完成
             string sql = @"SELECT Status FROM Order_Details WHERE OrderID = @OrderID";
@@ -991,7 +991,7 @@ HAVING DATEDIFF(day, sys_createdate , GetDate()) > 3
 
             if (isOk)
             {
-                List<MySqlParam> subsqlFamilly = new List<MySqlParam>();
+                List<MySqlParam> subsqlFamily = new List<MySqlParam>();
 
                 MySqlParam subsqlParamOrder = new MySqlParam();
 
@@ -999,9 +999,9 @@ HAVING DATEDIFF(day, sys_createdate , GetDate()) > 3
                 subsqlParamOrder.SqlParameter = new List<SqlParameter>();
                 subsqlParamOrder.SqlParameter.Add(new SqlParameter("@OrderID", model.OrderID));
 
-                subsqlFamilly.Add(subsqlParamOrder);
+                subsqlFamily.Add(subsqlParamOrder);
 
-                sqlResult = sqlResult + SqlHelper.InsertUpdateQuery(subsqlFamilly);
+                sqlResult = sqlResult + SqlHelper.InsertUpdateQuery(subsqlFamily);
             }
 
             return sqlResult;
@@ -1152,13 +1152,13 @@ SELECT mm.UserId ,RankID, sb.Name FROM Member mm LEFT JOIN _sys_BasicMember sb O
                 sqlPs.Add(new SqlParameter("@multi", (BonusProfit * 0.01m) * price));
                 SqlHelper.Query(sql2, sqlPs);
 
-                OrdersModel.SettleList Sl = new OrdersModel.SettleList();
-                Sl.Bonus = (BonusProfit * 0.01m) * price;
-                Sl.OrderID = OrderID;
-                Sl.ProductID = ProductID;
-                Sl.sys_createdate = createdate;
-                Sl.Name = Name;
-                list.Add(Sl);
+                OrdersModel.SettleList settle = new OrdersModel.SettleList();
+                settle.Bonus = (BonusProfit * 0.01m) * price;
+                settle.OrderID = OrderID;
+                settle.ProductID = ProductID;
+                settle.sys_createdate = createdate;
+                settle.Name = Name;
+                list.Add(settle);
             }
 
 
@@ -1169,12 +1169,12 @@ SELECT mm.UserId ,RankID, sb.Name FROM Member mm LEFT JOIN _sys_BasicMember sb O
             str = HttpUtility.UrlEncode(str).ToLower();
             Byte[] shaBytes = Encoding.Default.GetBytes(str);
             SHA256CryptoServiceProvider Sha256 = new SHA256CryptoServiceProvider();
-            Byte[] encryptogde = Sha256.ComputeHash(shaBytes);
+            Byte[] hashBytes = Sha256.ComputeHash(shaBytes);
             string resStr = String.Empty;
 
-            for (int i = 0; i < encryptogde.Length; i++)
+            for (int i = 0; i < hashBytes.Length; i++)
             {
-                resStr = resStr + encryptogde[i].ToString("X2");
+                resStr = resStr + hashBytes[i].ToString("X2");
             }
             resStr = resStr.ToUpper();
             return resStr;

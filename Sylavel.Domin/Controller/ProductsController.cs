@@ -36,11 +36,11 @@ namespace Sylavel.Domin.Controller
             int.TryParse(Jobj.PageSize, out _PageSize);
             int offsetNum = _PageIndex == 0 ? 0 : (_PageIndex - 1) * _PageSize;
 
-            StringBuilder counsql = new StringBuilder();
+            StringBuilder countSql = new StringBuilder();
             StringBuilder datasql = new StringBuilder();
             List<SqlParameter> Parameter = new List<SqlParameter>();
 
-            counsql.AppendLine(@"SELECT Count(*) AS Count
+            countSql.AppendLine(@"SELECT Count(*) AS Count
                               FROM Products
                               WHERE Status <> '0' ");//原為D(已刪除)，看活動需求，變更活動狀態失敗改to上架(結束時間寫0(過期))
             datasql.AppendLine(@"SELECT *
@@ -53,7 +53,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.ID))
             {
                 string loginSql = "AND ID = @ID ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@ID", Jobj.ID));
             }
@@ -61,7 +61,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.Name))
             {
                 string loginSql = "AND Name LIKE @Name ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Name", $"%{Jobj.Name}%"));
             }
@@ -69,7 +69,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.SupplierID))
             {
                 string loginSql = "AND CompanyID = @CompanyID ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@CompanyID", Jobj.SupplierID));
             }
@@ -78,7 +78,7 @@ namespace Sylavel.Domin.Controller
                               OFFSET " + offsetNum + @" ROWS
                               FETCH NEXT " + _PageSize + " ROWS ONLY");
 
-            var resultCon = SqlHelper.Query(counsql.ToString(), Parameter);
+            var resultCon = SqlHelper.Query(countSql.ToString(), Parameter);
             var resultData = SqlHelper.Query(datasql.ToString(), Parameter);
 
             var SqlResult = new SqlResultModel
@@ -104,7 +104,7 @@ namespace Sylavel.Domin.Controller
             int offsetNum = _PageIndex == 0 ? 0 : (_PageIndex - 1) * _PageSize;
 
 
-            StringBuilder counsql = new StringBuilder();
+            StringBuilder countSql = new StringBuilder();
             StringBuilder datasql = new StringBuilder();
             List<SqlParameter> Parameter = new List<SqlParameter>();
 
@@ -112,7 +112,7 @@ namespace Sylavel.Domin.Controller
             ChkPushnPull(); //寫這段為防止沒人進首頁(包含剛登入時)，造成狀態搞亂，把status更新
             #endregion
 
-            counsql.AppendLine(@"SELECT Count(*) AS Count
+            countSql.AppendLine(@"SELECT Count(*) AS Count
                               FROM Products
                               WHERE Status <> '0' 
                               AND ID IN (SELECT MB.ID FROM Member_BroadCast MB WHERE MB.BuyParentUserId = (SELECT c.BuyParentUserId FROM Member c WHERE c.UserId = @UserId)) "); //原為D(已刪除)，看活動需求，變更活動狀態失敗改to上架(結束時間寫0(過期))
@@ -127,7 +127,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.ID))
             {
                 string loginSql = "AND ID LIKE @ID ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@ID", $"%{Jobj.ID}%"));
             }
@@ -135,7 +135,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.Name))
             {
                 string loginSql = "AND Name LIKE @Name ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Name", $"%{Jobj.Name}%"));
             }
@@ -143,7 +143,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.Status))
             {
                 string loginSql = "AND Status = @Status ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Status", Jobj.Status));
             }
@@ -151,7 +151,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.StartDate) && !string.IsNullOrWhiteSpace(Jobj.CloseTime))
             {
                 string loginSql = "AND ((StartTime BETWEEN @StartDate AND @CloseTime) OR (CloseTime BETWEEN @StartDate AND @CloseTime)) ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@StartDate", Jobj.StartDate));
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@CloseTime", Convert.ToDateTime(Jobj.CloseTime).AddDays(1)));
@@ -162,7 +162,7 @@ namespace Sylavel.Domin.Controller
                               OFFSET " + offsetNum + @" ROWS
                               FETCH NEXT " + _PageSize + " ROWS ONLY");
 
-            var resultCon = SqlHelper.Query(counsql.ToString(), Parameter);
+            var resultCon = SqlHelper.Query(countSql.ToString(), Parameter);
             var resultData = SqlHelper.Query(datasql.ToString(), Parameter);
 
             var SqlResult = new SqlResultModel
@@ -187,11 +187,11 @@ namespace Sylavel.Domin.Controller
             int.TryParse(Jobj.PageSize, out _PageSize);
             int offsetNum = _PageIndex == 0 ? 0 : (_PageIndex - 1) * _PageSize;
 
-            StringBuilder counsql = new StringBuilder();
+            StringBuilder countSql = new StringBuilder();
             StringBuilder datasql = new StringBuilder();
             List<SqlParameter> Parameter = new List<SqlParameter>();
 
-            counsql.AppendLine(@"SELECT Count(*) AS Count
+            countSql.AppendLine(@"SELECT Count(*) AS Count
                               FROM Products
                               WHERE Status <> 'D'");
             datasql.AppendLine(@"SELECT *
@@ -203,7 +203,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.ID))
             {
                 string loginSql = "AND ID LIKE @ID ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@ID", $"%{Jobj.ID}%"));
             }
@@ -211,7 +211,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.Name))
             {
                 string loginSql = "AND Name LIKE @Name ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Name", $"%{Jobj.Name}%"));
             }
@@ -219,7 +219,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.Status))
             {
                 string loginSql = "AND Status = @Status ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Status", Jobj.Status));
             }
@@ -227,7 +227,7 @@ namespace Sylavel.Domin.Controller
             if (!string.IsNullOrWhiteSpace(Jobj.StartDate) && !string.IsNullOrWhiteSpace(Jobj.CloseTime))
             {
                 string loginSql = "AND ((StartTime BETWEEN @StartDate AND @CloseTime) OR (CloseTime BETWEEN @StartDate AND @CloseTime)) ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@StartDate", Jobj.StartDate));
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@CloseTime", Convert.ToDateTime(Jobj.CloseTime).AddDays(1)));
@@ -237,7 +237,7 @@ namespace Sylavel.Domin.Controller
                               OFFSET " + offsetNum + @" ROWS
                               FETCH NEXT " + _PageSize + " ROWS ONLY");
 
-            var resultCon = SqlHelper.Query(counsql.ToString(), Parameter);
+            var resultCon = SqlHelper.Query(countSql.ToString(), Parameter);
             var resultData = SqlHelper.Query(datasql.ToString(), Parameter);
 
             var SqlResult = new SqlResultModel
@@ -523,7 +523,7 @@ VALUES
 
 
 
-            #region PruductsHistory Insert/Update
+            #region ProductsHistory Insert/Update
 
             MySqlParam famHistorySql = new MySqlParam();
 
@@ -826,7 +826,7 @@ VALUES
                 listSql.Add(famImageSql);
             }
 
-            #region PruductsHistory Insert/Update
+            #region ProductsHistory Insert/Update
 
             MySqlParam famHistorySql = new MySqlParam();
 
@@ -1088,7 +1088,7 @@ VALUES
             int offsetNum = _PageIndex == 0 ? 0 : (_PageIndex - 1) * _PageSize;
 
 
-            StringBuilder counsql = new StringBuilder();
+            StringBuilder countSql = new StringBuilder();
             StringBuilder datasql = new StringBuilder();
             List<SqlParameter> Parameter = new List<SqlParameter>();
 
@@ -1096,7 +1096,7 @@ VALUES
             ChkPushnPull(); //寫這段為防止沒人進首頁(包含剛登入時)，造成狀態搞亂，把status更新
             #endregion
 
-            counsql.AppendLine(@"SELECT Count(*) AS Count
+            countSql.AppendLine(@"SELECT Count(*) AS Count
                               FROM Products
                               WHERE Status = '1' ");
             datasql.AppendLine(@"SELECT *
@@ -1108,7 +1108,7 @@ VALUES
             if (!string.IsNullOrWhiteSpace(Jobj.Name))
             {
                 string loginSql = "AND Name LIKE @Name ";
-                counsql.AppendLine(loginSql);
+                countSql.AppendLine(loginSql);
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Name", $"%{Jobj.Name}%"));
             }
@@ -1118,7 +1118,7 @@ VALUES
                               OFFSET " + offsetNum + @" ROWS
                               FETCH NEXT " + _PageSize + " ROWS ONLY");
 
-            var resultCon = SqlHelper.Query(counsql.ToString(), Parameter);
+            var resultCon = SqlHelper.Query(countSql.ToString(), Parameter);
             var resultData = SqlHelper.Query(datasql.ToString(), Parameter);
 
             var SqlResult = new SqlResultModel

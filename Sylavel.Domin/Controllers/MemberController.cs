@@ -1321,7 +1321,7 @@ WHERE UserId = @ID)";
             return SqlHelper.Query(sql, Params);
         }
 
-        public int CreateMeirdianData(MeridianData model)
+        public int CreateMeridianData(MeridianData model)
         {
             string time = System.DateTime.Now.ToString("u").Trim('z').Trim('Z');
 

@@ -35,7 +35,7 @@ namespace Sylavel.Domin.Models
         DataTable GetPersonalSurvey(GetMemberSurvey model);
         DataTable GetPersonalSurveyTimeGroup(GetMemberSurvey model);
         DataTable GetCategoryTypes(GetCategoryTypes model);
-        int CreateMeirdianData(MeridianData model);
+        int CreateMeridianData(MeridianData model);
         int CalcPointsTable(CalcPointsTable model);
     }
 }

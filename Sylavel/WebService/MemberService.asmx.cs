@@ -48,9 +48,9 @@ namespace Sylavel.WebService
                 }
 
 
-                var ff = _memberController.App_Register(_obj);
+                var ret = _memberController.App_Register(_obj);
 
-                if (ff != 0)
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -79,9 +79,9 @@ namespace Sylavel.WebService
 
 
 
-                var ff = _memberController.UploadTestData(_obj);
+                var ret = _memberController.UploadTestData(_obj);
 
-                if (ff != 0)
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -113,8 +113,8 @@ namespace Sylavel.WebService
                 string _RoleID = _hostsettingcontroller.GetRoleId("USER", "1");
                 _obj.RoleID = _RoleID;
 
-                var ss = _memberController.GetMember(_obj);
-                return ResultModel.OK(ss.ResultCount, ss.Data, "");
+                var ret = _memberController.GetMember(_obj);
+                return ResultModel.OK(ret.ResultCount, ret.Data, "");
             }
             catch (Exception _Exception)
             {
@@ -167,8 +167,8 @@ namespace Sylavel.WebService
             try
             {
                 GetMemberbyRecommonID _obj = (GetMemberbyRecommonID)JsonConvert.DeserializeObject(Json, typeof(GetMemberbyRecommonID));
-                DataTable ss = _memberController.GetMember_RecommendID(_obj.ID);
-                return ResultModel.OK(ss, "");
+                DataTable ret = _memberController.GetMember_RecommendID(_obj.ID);
+                return ResultModel.OK(ret, "");
             }
             catch (Exception _Exception)
             {
@@ -221,9 +221,9 @@ namespace Sylavel.WebService
             try
             {
                 SetCreateMemberList _obj = (SetCreateMemberList)JsonConvert.DeserializeObject(Json, typeof(SetCreateMemberList));
-                var ff = _memberController.SetCreateMemberList(_obj, "1", "MEMBER");
+                var ret = _memberController.SetCreateMemberList(_obj, "1", "MEMBER");
 
-                if (ff != 0)
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -244,9 +244,9 @@ namespace Sylavel.WebService
             try
             {
                 GetMemberData _obj = (GetMemberData)JsonConvert.DeserializeObject(Json, typeof(GetMemberData));
-                DataTable ss = _memberController.ChkParentUserId(_obj);
+                DataTable ret = _memberController.ChkParentUserId(_obj);
 
-                if (ss.Rows.Count > 0)
+                if (ret.Rows.Count > 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -265,8 +265,8 @@ namespace Sylavel.WebService
             try
             {
                 GetMemberDetailByNameId _obj = (GetMemberDetailByNameId)JsonConvert.DeserializeObject(Json, typeof(GetMemberDetailByNameId));
-                var ss = _memberController.GetMemberDetailByNameId(_obj);
-                return ResultModel.OK(ss.ResultCount, ss.Data, "");
+                var ret = _memberController.GetMemberDetailByNameId(_obj);
+                return ResultModel.OK(ret.ResultCount, ret.Data, "");
             }
             catch (Exception _Exception)
             {
@@ -318,8 +318,8 @@ namespace Sylavel.WebService
             try
             {
                 MemberViewModel _obj = (MemberViewModel)JsonConvert.DeserializeObject(Json, typeof(MemberViewModel));
-                var ff = _memberController.UpdateMemberDetail(_obj);
-                if (ff != 0)
+                var ret = _memberController.UpdateMemberDetail(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -338,11 +338,11 @@ namespace Sylavel.WebService
             try
             {
                 DeleteMember _obj = (DeleteMember)JsonConvert.DeserializeObject(Json, typeof(DeleteMember));
-                var ff = _memberController.DeleteMember(_obj.ID, _obj.UserName);
-                if (ff == 0)
+                var ret = _memberController.DeleteMember(_obj.ID, _obj.UserName);
+                if (ret == 0)
                     return ResultModel.Error("1001", "找不到此資料" + _obj.ID, null);
 
-                if (ff != 0)
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -361,8 +361,8 @@ namespace Sylavel.WebService
             try
             {
                 ChangePwd _obj = (ChangePwd)JsonConvert.DeserializeObject(Json, typeof(ChangePwd));
-                var ff = _memberController.ChangePwd(_obj);
-                if (ff != 0)
+                var ret = _memberController.ChangePwd(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -381,8 +381,8 @@ namespace Sylavel.WebService
             try
             {
                 ChangeMemberEnabled _obj = (ChangeMemberEnabled)JsonConvert.DeserializeObject(Json, typeof(ChangeMemberEnabled));
-                var ff = _memberController.ChangeMemberEnabled(_obj);
-                if (ff != 0)
+                var ret = _memberController.ChangeMemberEnabled(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);
@@ -401,8 +401,8 @@ namespace Sylavel.WebService
             try
             {
                 SetMemberLvnParent _obj = (SetMemberLvnParent)JsonConvert.DeserializeObject(Json, typeof(SetMemberLvnParent));
-                var ff = _memberController.ChangeMemberLvnParent(_obj);
-                if (ff != 0)
+                var ret = _memberController.ChangeMemberLvnParent(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("上線UserID不存在", null);
@@ -531,8 +531,8 @@ namespace Sylavel.WebService
             try
             {
                 MeridianData _obj = (MeridianData)JsonConvert.DeserializeObject(Json, typeof(MeridianData));
-                var ff = _memberController.CreateMeirdianData(_obj);
-                if (ff != 0)
+                var ret = _memberController.CreateMeridianData(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.Error("新增資料失敗", null);
@@ -551,8 +551,8 @@ namespace Sylavel.WebService
             try
             {
                 CalcPointsTable _obj = (CalcPointsTable)JsonConvert.DeserializeObject(Json, typeof(CalcPointsTable));
-                var ff = _memberController.CalcPointsTable(_obj);
-                if (ff != 0)
+                var ret = _memberController.CalcPointsTable(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.Error("獎金統計資料修改失敗", null);

@@ -51,13 +51,13 @@ namespace Sylavel.WebService
                 GetOrders _obj = (GetOrders)JsonConvert.DeserializeObject(Json, typeof(GetOrders));
                 if (_obj.Permission == "Administrator" || _obj.Permission == "Admin")
                 {
-                    var ss = _ordersController.GetOrders(_obj);
-                    return ResultModel.OK(ss.ResultCount,ss.Data, "");
+                    var ret = _ordersController.GetOrders(_obj);
+                    return ResultModel.OK(ret.ResultCount,ret.Data, "");
                 }
                 else
                 {
-                    var ss = _ordersController.GetOrders(_obj);
-                    return ResultModel.OK(ss.ResultCount, ss.Data, "");
+                    var ret = _ordersController.GetOrders(_obj);
+                    return ResultModel.OK(ret.ResultCount, ret.Data, "");
                 }
             }
             catch (Exception _Exception)
@@ -75,8 +75,8 @@ namespace Sylavel.WebService
             try
             {
                 OrderID _obj = (OrderID)JsonConvert.DeserializeObject(Json, typeof(OrderID));
-                var ss = _ordersController.BuyListGetOrder(_obj).ToList<Orders>().FirstOrDefault();
-                return ResultModel.OK(ss, "");
+                var ret = _ordersController.BuyListGetOrder(_obj).ToList<Orders>().FirstOrDefault();
+                return ResultModel.OK(ret, "");
 
 
             }
@@ -114,8 +114,8 @@ namespace Sylavel.WebService
             try
             {
                 SetFreightData _obj = (SetFreightData)JsonConvert.DeserializeObject(Json, typeof(SetFreightData));
-                bool ss = _ordersController.SetFreightData(_obj);
-                return ResultModel.OK(ss, "");
+                bool ret = _ordersController.SetFreightData(_obj);
+                return ResultModel.OK(ret, "");
             }
             catch (Exception _Exception)
             {
@@ -130,8 +130,8 @@ namespace Sylavel.WebService
             try
             {
                 GetnSetFreight _obj = (GetnSetFreight)JsonConvert.DeserializeObject(Json, typeof(GetnSetFreight));
-                var ss = _ordersController.GetFreightData(_obj).ToList<FreightInfo>().FirstOrDefault();
-                return ResultModel.OK(ss, "");
+                var ret = _ordersController.GetFreightData(_obj).ToList<FreightInfo>().FirstOrDefault();
+                return ResultModel.OK(ret, "");
             }
             catch (Exception _Exception)
             {
@@ -146,8 +146,8 @@ namespace Sylavel.WebService
             try
             {
                 OrderIDnProductID _obj = (OrderIDnProductID)JsonConvert.DeserializeObject(Json, typeof(OrderIDnProductID));
-                int ss = _ordersController.ClientGetProduct(_obj);
-                if (ss != 0)
+                int ret = _ordersController.ClientGetProduct(_obj);
+                if (ret != 0)
                     return ResultModel.OK(null, "");
                 else
                     return ResultModel.SystemError("失敗", null);

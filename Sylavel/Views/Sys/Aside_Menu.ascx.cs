@@ -19,8 +19,8 @@ namespace Sylavel.Views.Sys
             string sLoginName = Convert.ToString(Session["LoginName"] ?? "").Trim();
             if (sLoginName == "")
             {
-                string retunUrl = HttpUtility.UrlEncode(sUrl);
-                Response.Redirect("/Login?ReturnUrl=" + retunUrl);
+                string returnUrl = HttpUtility.UrlEncode(sUrl);
+                Response.Redirect("/Login?ReturnUrl=" + returnUrl);
             }
             var oResult = _commoncontroller.GetUserInfo(sLoginName, "1");
             var sb = "";
@@ -29,12 +29,12 @@ namespace Sylavel.Views.Sys
             var resultAllMenu = _commoncontroller.GetMenu(oResult.RoleID);
             var list = resultAllMenu.Where(x => x.Kind == "1").ToList();
 
-            foreach (var Kobj in list)
+            foreach (var parentMenu in list)
             {
                 bool iActive = false; //判斷是否父選單要開啟
                 string RoleSub = "";
                 //選單
-                var listSub = resultAllMenu.Where(x => x.ParentId == Kobj.Id).ToList();
+                var listSub = resultAllMenu.Where(x => x.ParentId == parentMenu.Id).ToList();
 
                 foreach (var oItem in listSub)
                 {
@@ -54,11 +54,11 @@ namespace Sylavel.Views.Sys
                 string strChose = (iActive == true) ? "kt-menu__item--open" : "";
 
                 sb += "<li class=\"kt-menu__item  kt-menu__item--submenu " + strChose + "\">\r\n" +
-                                   "                                        <a href=\"javascript:;\" class=\"kt-menu__link kt-menu__toggle\"><i class=\"kt-menu__link-icon " + Kobj.Icon + "\"></i><span class=\"kt-menu__link-text\">" + Kobj.Name + "</span><i class=\"kt-menu__ver-arrow la la-angle-right\"></i></a>\r\n" +
+                                   "                                        <a href=\"javascript:;\" class=\"kt-menu__link kt-menu__toggle\"><i class=\"kt-menu__link-icon " + parentMenu.Icon + "\"></i><span class=\"kt-menu__link-text\">" + parentMenu.Name + "</span><i class=\"kt-menu__ver-arrow la la-angle-right\"></i></a>\r\n" +
                 "                                        <div class=\"kt-menu__submenu \">\r\n" +
                 "                                            <span class=\"kt-menu__arrow\"></span>\r\n" +
                 "                                            <ul class=\"kt-menu__subnav\">\r\n" +
-                "                                                <li class=\"kt-menu__item  kt-menu__item--parent\"><span class=\"kt-menu__link\"><span class=\"kt-menu__link-text\">" + Kobj.Name + "</span></span></li>\r\n" +
+                "                                                <li class=\"kt-menu__item  kt-menu__item--parent\"><span class=\"kt-menu__link\"><span class=\"kt-menu__link-text\">" + parentMenu.Name + "</span></span></li>\r\n" +
                 "                                                " + RoleSub + "\r\n" +
                 "                                            </ul>\r\n" +
                 "                                        </div>\r\n" +
