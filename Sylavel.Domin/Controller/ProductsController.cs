@@ -156,7 +156,7 @@ namespace Sylavel.Domin.Controller
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@StartDate", Jobj.StartDate));
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@CloseTime", Convert.ToDateTime(Jobj.CloseTime).AddDays(1)));
             }
-            Parameter.Add(new System.Data.SqlClient.SqlParameter("@UserId", (object)Jobj.UserID));
+            Parameter.Add(new System.Data.SqlClient.SqlParameter("@UserId", Jobj.UserID));
 
             datasql.AppendLine(@"ORDER BY ID DESC
                               OFFSET " + offsetNum + @" ROWS
@@ -1112,7 +1112,7 @@ VALUES
                 datasql.AppendLine(loginSql);
                 Parameter.Add(new System.Data.SqlClient.SqlParameter("@Name", $"%{Jobj.Name}%"));
             }
-            Parameter.Add(new System.Data.SqlClient.SqlParameter("@UserId", (object)Jobj.UserID));
+            Parameter.Add(new System.Data.SqlClient.SqlParameter("@UserId", Jobj.UserID));
 
             datasql.AppendLine(@"ORDER BY ID DESC
                               OFFSET " + offsetNum + @" ROWS

@@ -11,7 +11,7 @@ namespace Sylavel.Domin.Models
             result.Data = data == null ? "" : JsonConvert.SerializeObject(data);
             result.Status = true;
             result.Message = message;
-            result.Code = "0000";
+            result.Code = ResultCode.Ok.Code;
 
             return JsonConvert.SerializeObject(result);
         }
@@ -23,7 +23,7 @@ namespace Sylavel.Domin.Models
             result.Data = data == null ? "" : JsonConvert.SerializeObject(data);
             result.Status = true;
             result.Message = message;
-            result.Code = "0000";
+            result.Code = ResultCode.Ok.Code;
 
             return JsonConvert.SerializeObject(result);
         }
