@@ -10,7 +10,7 @@ namespace Sylavel
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            string fdr = (string)Page.RouteData.Values["folder"] ?? "";//folder的Key是在RouteConfig的MapPageRoute的url內
+            string folder = (string)Page.RouteData.Values["folder"] ?? "";//folder的Key是在RouteConfig的MapPageRoute的url內
             string page = (string)Page.RouteData.Values["pp"] ?? "";//pp的Key是在RouteConfig的MapPageRoute的url內
             Ph_Aside.Controls.Add(Page.LoadControl("/Views/Sys/Aside.ascx"));
             Ph_header_mobile.Controls.Add(Page.LoadControl("/Views/Sys/Header_Mobile.ascx"));
@@ -20,13 +20,13 @@ namespace Sylavel
             {
                 Ph_Body.Controls.Add(Page.LoadControl("/Views/" + page + ".ascx"));
             }
-            else if (fdr == "" || fdr == "index")
+            else if (folder == "" || folder == "index")
             {
                 Ph_Body.Controls.Add(Page.LoadControl("/Views/" + page + ".ascx"));
             }
             else
             {
-                Ph_Body.Controls.Add(Page.LoadControl("/Views/" + fdr + "/" + page + ".ascx"));
+                Ph_Body.Controls.Add(Page.LoadControl("/Views/" + folder + "/" + page + ".ascx"));
             }
             Ph_Footer.Controls.Add(Page.LoadControl("/Views/Sys/Footer.ascx"));
             var directory = new DirectoryInfo(Server.MapPath("/Views/ModalTemplate"));

@@ -10,11 +10,9 @@ namespace Sylavel.Domin.Controller
     {
         public void OutputExcel()
         {
-            var data1 = DateTime.Now.ToString("yyyy-MM-dd");//genarte date format
+            var date = DateTime.Now.ToString("yyyy-MM-dd");//genarte date format
             var extension = "xlsx";
-            var fileName = data1.ToString()+"."+extension;
-
-            var fInfo = new FileInfo(fileName);
+            var fileName = date+"."+extension;
 
             var client = new RestClient("http://localhost:54679/WebService/ExcelDownload/ExcelCreate.ashx");
             var request = new RestRequest(Method.GET);
